@@ -372,7 +372,7 @@ public class Animal : MonoBehaviour
 
     switch (_target.moveStyle)
     {
-      case MoveStyle.short1:
+      case MoveStyle.shortest:
         animator.SetInteger("moveStyle", 1);
         break;
       default:

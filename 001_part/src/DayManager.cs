@@ -76,6 +76,7 @@ public class DayManager : ISavedata {
 
        
         float deltaTime = Time.deltaTime;
+        totalPlayTime += deltaTime;
 		if(Tutorial.isActive)
 		{
 			return;

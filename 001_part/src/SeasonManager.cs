@@ -30,7 +30,7 @@ public class SeasonManager : MonoBehaviour {
 	/// </summary>
 	public static void UpdateDate()
 	{
-		GameTime newDate = new GameTime(DateTime.Now);
+		GameTime newDate = instance.useOverrideDate ? new GameTime(instance.overrideDate) : new GameTime(DateTime.Now);
 		if(actDate == null || newDate.day != actDate.day)
 		{
 			actDate = newDate;

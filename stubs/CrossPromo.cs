@@ -1,0 +1,64 @@
+// Stand-in for the cross-promotion overlay library (namespace CrossPromo): Init keeps the options;
+// SetState(full) asks the game for focus through requestFocusCallback (the overlay "shows" when the
+// game calls back), SetState(standard) gives it back through releaseFocusCallback. Draws nothing.
+namespace CrossPromo
+{
+  public enum PlatformID { google, ios, amazon }
+  public enum State { standard, full }
+
+  public delegate void StandardDelegate();
+  public delegate void RequestFocusDelegate(StandardDelegate _callback);
+
+  public class Options
+  {
+    public PlatformID platform;
+    public string id;
+    public bool parentalMode;
+    public string textStartButton, textTitleBanner, textParentPopup, textParentButton;
+    public UnityEngine.Font fontStartButton, fontStartButtonCounter, fontParentPopup, fontParentButton, fontTitleBanner, fontParentCounter;
+    public bool fadeMode;
+    public float refreshInterval;
+    public string language;
+    public bool setCanvasOrder;
+    public int canvasOrderFull, canvasOrderStandard;
+    public RequestFocusDelegate requestFocusCallback;
+    public StandardDelegate releaseFocusCallback;
+    public string urlFacebookBrowser, urlFacebookApp;
+    public string pathSaveFile;
+  }
+
+  public static class CrossPromo
+  {
+    private static Options options;
+    private static State state = State.standard;
+
+    public static void Init(Options _options)
+    {
+      options = _options;
+      state = State.standard;
+      UnityEngine.Debug.Log("CrossPromo: Init " + options.id + " " + options.language);
+    }
+
+    public static void SetState(State _state)
+    {
+      if (options == null)
+      {
+        UnityEngine.Debug.Log("CrossPromo: not initialised");
+        return;
+      }
+      state = _state;
+      if (state == State.full) options.requestFocusCallback(OnFocus);
+      else options.releaseFocusCallback();
+    }
+
+    public static State GetState()
+    {
+      return state;
+    }
+
+    private static void OnFocus()
+    {
+      UnityEngine.Debug.Log("CrossPromo: full");
+    }
+  }
+}
