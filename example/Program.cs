@@ -5,7 +5,7 @@ using UnityEngine;
 /// <summary>
 /// The start: plays the engine's part for one small zoo. Registers the scenes, loads the loader (scene 0) and
 /// reads the device's input from standard input, one command a line, until it ends:
-/// wait S | tap X Y | drag X1 Y1 X2 Y2 S | screen | accel X Y Z | online on|off
+/// wait S | tap X Y | drag X1 Y1 X2 Y2 [X3 Y3 ...] S | screen | accel X Y Z | online on|off
 /// (screen pixels, y up). At the end the app goes to the background (OnApplicationPause(true)).
 /// Device settings: ZOO_MEMORY_MB, ZOO_SCREEN (WxH), ZOO_SEED, ZOO_DATA (PlayerPrefs and files), LANG, ZOO_DEBUG_URL.
 /// </summary>
@@ -46,7 +46,11 @@ public static class Program
     {
       case "wait": Host.Run(F(a[1])); break;
       case "tap": Host.Tap(F(a[1]), F(a[2])); break;
-      case "drag": Host.Drag(F(a[1]), F(a[2]), F(a[3]), F(a[4]), F(a[5])); break;
+      case "drag":
+        Vector2[] path = new Vector2[(a.Length - 2) / 2];
+        for (int i = 0; i < path.Length; i++) { path[i] = new Vector2(F(a[1 + 2 * i]), F(a[2 + 2 * i])); }
+        Host.Drag(F(a[a.Length - 1]), path);
+        break;
       case "screen": Console.Write(Host.Dump()); break;
       case "accel": Input.acceleration = new Vector3(F(a[1]), F(a[2]), F(a[3])); Host.Step(); break;
       case "online":

@@ -51,7 +51,16 @@ public static partial class ZooScene
     {
       State(animator.controller, s.Item1, 1f).behaviours.Add(new AnimalAnimatorEvents { state = s.Item2 });
     }
-    State(animator.controller, "touch", 1f, "OnHappy").events.Add(new AnimationEvent { functionName = "StartParticleEffect", stringParameter = "Hearts" });
+    animator.controller.states[0].events.AddRange(    // touch: happy, with hearts
+      new[] { new AnimationEvent { functionName = "OnHappy" }, new AnimationEvent { functionName = "StartParticleEffect", stringParameter = "Hearts" } });
+    // what the animal does at a box position (Animal.SetTarget's "action" codes) once it stands there; at a deco (7)
+    // it plays as an idle
+    foreach (var s in new[] { (4, AnimalState.sleep), (5, AnimalState.eat), (6, AnimalState.drink), (7, AnimalState.idle1) })
+    {
+      animator.controller.states.Add(new AnimatorControllerState { name = "action" + s.Item1, length = 2f,
+        behaviours = { new AnimalAnimatorEvents { state = s.Item2 } },
+        when = new List<KeyValuePair<string, object>> { new("moving", false), new("action", s.Item1) } });
+    }
     Animal animal = Add<Animal>(go);
     animal.type = type;
     animal.renderer = Add<MeshRenderer>(go);
@@ -143,7 +152,7 @@ public static partial class ZooScene
     box.trashBucket = Equipment("TrashBucket", t, BoxEquipmentType.trash, 5.2f, 0, 0);
     box.dirt = new BoxDirt[] { Dirt("Dirt1", t, -1.5f, 1f), Dirt("Dirt2", t, 1.5f, -1f) };
     box.litterPiles = new LitterPile[] { Pile("Pile1", t, -1f, 2.2f), Pile("Pile2", t, 1.5f, 2.2f) };
-    box.clipboard = Obj("Clipboard", t, -5.2f, 0, 2.5f);
+    box.clipboard = Obj("Clipboard", t, -5.2f, 0, -2f);    // in the box view below the HUD's left buttons
     Collider(box.clipboard, 1f, 0.5f, 1.2f);
     WaterHose hose = Add<WaterHose>(Obj("WaterHose", t, 0, 3, -3.5f));
     hose.objPosInActive = Obj("HoseHidden", t, 0, 3, -9);
@@ -248,7 +257,6 @@ public static partial class ZooScene
     if (tab == Inventory.ItemTab.deco)
     {
       item.prefab = Host.CreatePrefab("Deco_" + id);
-      Collider(item.prefab, 1f, 1.5f, 1f);
       BoxPosition pos = Add<BoxPosition>(item.prefab);
       pos.action = AnimalActionType.special1;
       pos.particlesOnPlacing = ChildParticles("Placing", item.prefab.transform, false);
@@ -271,7 +279,10 @@ public static partial class ZooScene
     counter.achievements = new AchievementInfo[] {
       Achievement("ACH_FOOD", ActionType.giveFood, 3, 10, 20, 50),
       Achievement("ACH_ADOPT", ActionType.adoption, 1, 100, 5, 300),
-      Achievement("ACH_STROKE", ActionType.strokeAnimal, 5, 20, 25, 80) };
+      Achievement("ACH_STROKE", ActionType.strokeAnimal, 5, 20, 25, 80),
+      Achievement("ACH_WATER", ActionType.giveWater, 3, 10, 20, 50), Achievement("ACH_LITTER", ActionType.giveLitter, 3, 10, 20, 50),
+      Achievement("ACH_TAP", ActionType.tapAnimal, 10, 10, 50, 50), Achievement("ACH_SWEEP", ActionType.sweepBox, 2, 20, 10, 60),
+      Achievement("ACH_CLEAN", ActionType.cleanBox, 2, 20, 10, 60), Achievement("ACH_HEAL", ActionType.heal, 1, 30, 10, 100) };
     counter.adoptionGold = new AdoptionGold[] {
       new AdoptionGold { animal = AnimalType.elephant, gold = 150 }, new AdoptionGold { animal = AnimalType.zebra, gold = 100 },
       new AdoptionGold { animal = AnimalType.hippo, gold = 200 } };
@@ -291,11 +302,12 @@ public static partial class ZooScene
   static void BuildBoxInteraction(Transform root)
   {
     GameObject go = Obj("BoxInteraction", root);
+    // the game's script order: finger events before gestures, so OnFingerUp sees the spade or hose before the drag ends
+    Add<FingerDownDetector>(go);
+    Add<FingerUpDetector>(go);
     Add<TapRecognizer>(go);
     Add<DragRecognizer>(go);
     Add<SwipeRecognizer>(go);
-    Add<FingerDownDetector>(go);
-    Add<FingerUpDetector>(go);
     Add<AudioSource>(go).clip = Clip("hose");
     BoxInteraction bi = Add<BoxInteraction>(go);
     bi.styleBtnSpade = Style("spade", 100, 100, 0, 0, 0, 180);
@@ -336,6 +348,10 @@ public static partial class ZooScene
     TutState litter = Step("TUT_LITTER", ActionType.giveLitter);
     litter.highlightedItem = "litter";
     litter.inventoryTab = Inventory.ItemTab.std;
+    TutState visit = Step("TUT_VISIT", ActionType.enterBox, TutorialTarget.box);    // particles fly to the zebra's box
+    visit.inTutorialBox = false;
+    visit.btnBackActive = true;
+    visit.btnMapActive = true;
     TutState request = Step("TUT_REQUEST", ActionType.animalAdopted, TutorialTarget.btnRequest);
     request.inTutorialBox = false;
     request.tutorialAction = TutorialAction.forceRequestTutorialAnimal2;
@@ -344,19 +360,28 @@ public static partial class ZooScene
     sweep.inTutorialBox = false;
     TutState hose = Step("TUT_HOSE", ActionType.cleanBox);
     hose.inTutorialBox = false;
-    hose.showPopup = false;
-    TutState allDone = Step("TUT_ALLDONE", ActionType.clockoutAllowed);
-    allDone.inTutorialBox = false;
-    allDone.btnClockoutActive = true;
+    // the zebra's box is clean again: specialAnimals[1] comes back in it (its name, localized by the new game
+    // already, is localized once more: the loca holds "Stripes" as an id of its own)
+    TutState truck2 = Step("TUT_TRUCK2", ActionType.closeAnimalStats, TutorialTarget.btnDelivery);
+    truck2.inTutorialBox = false;
+    truck2.popupDelay = 1f;
+    truck2.tutorialAction = TutorialAction.startSecondTransporter;
+    TutState care = Step("TUT_CARE", ActionType.clockoutAllowed);
+    care.inTutorialBox = false;
+    care.pretendInactive = true;
+    care.btnClockoutActive = care.btnBackActive = care.btnMapActive = true;
     TutState clockout = Step("TUT_CLOCKOUT", ActionType.finishedDay, TutorialTarget.btnClockout);
     clockout.inTutorialBox = false;
-    clockout.btnClockoutActive = true;
-    clockout.btnBackActive = true;
-    TutState end = Step("TUT_END", ActionType.none);
+    clockout.btnClockoutActive = clockout.btnBackActive = clockout.btnMapActive = true;
+    clockout.btnShopActive = clockout.btnAchievementsActive = true;
+    // after the clock-out: tomorrow's request for Jumbo; its popup comes before the clock-out popup
+    TutState request1 = Step("TUT_END", ActionType.closePopup);
+    request1.inTutorialBox = false;
+    request1.tutorialAction = TutorialAction.forceRequestTutorialAnimal1;
+    TutState end = Step(null, ActionType.none);
     end.inTutorialBox = false;
-    end.showPopup = false;
     end.tutorialAction = TutorialAction.endTutorial;
-    return new TutState[] { welcome, truck, food, water, medicine, clipboard, litter, request, sweep, hose, allDone, clockout, end };
+    return new TutState[] { welcome, truck, food, water, medicine, clipboard, litter, visit, request, sweep, hose, truck2, care, clockout, request1, end };
   }
 
   static void BuildDecoShop(Transform root, AnimalData data)

@@ -94,7 +94,8 @@ public static partial class ZooScene
     SeasonManager season = Add<SeasonManager>(Obj("SeasonManager", root.transform));
     season.season = Season.christmas;
     season.seasonYear = 2026;
-    season.overrideDate = new GameTime();
+    season.overrideDate = new GameTime { year = 2026, month = 12, day = 24 };
+    season.useOverrideDate = true;
     Add<Savegame>(Obj("Savegame", root.transform)).savegameKey = "zoo-savegame";
 
     FlurryHandler flurry = Add<FlurryHandler>(Obj("FlurryHandler", root.transform));
@@ -194,8 +195,8 @@ public static partial class ZooScene
       BuildHouse(zoo.transform, AnimalType.hippo, 16, 1, data) };
 
     // decorations of the park: one for the standard season and one for the holiday
-    Add<DecoObject>(Obj("ParkTree", zoo.transform, -4, 0, -12)).season = Season.standard;
-    Add<DecoObject>(Obj("XmasTree", zoo.transform, 4, 0, -12)).season = Season.christmas;
+    Add<DecoObject>(Sign("ParkTree", zoo.transform, -4)).season = Season.standard;
+    Add<DecoObject>(Sign("XmasTree", zoo.transform, 4)).season = Season.christmas;
     SimpleRotationAnimator mill = Add<SimpleRotationAnimator>(Obj("Windmill", zoo.transform, 20, 0, -12));
     mill.AnimObject = Obj("Wings", mill.transform, 0, 3, 0);
     mill.Rotation = new Vector3(0, 0, 45);
@@ -234,7 +235,7 @@ public static partial class ZooScene
   static GameObject ParticleEffect(string name)
   {
     GameObject fx = Host.CreatePrefab(name);
-    Particles(fx, false);
+    Particles(fx, false).playOnAwake = true;
     Add<ParticleInstanceAutoDestroy>(fx);
     return fx;
   }

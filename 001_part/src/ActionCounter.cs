@@ -120,11 +120,12 @@ public class ActionCounter : IScrollableWindow
     {
       achievements[selectedAchievement].counts[selectedIndex].collected = true;
       Tutorial.OnAction(ActionType.collectAchievement, AnimalType.none);
-      Game.AddCoins(achievements[selectedAchievement].counts[selectedIndex].reward);
 
       // Kept in step with CheckAchievements, which recounts done-but-uncollected steps from
-      // scratch.
+      // scratch: before AddCoins, whose money count runs it.
       numNew--;
+
+      Game.AddCoins(achievements[selectedAchievement].counts[selectedIndex].reward);
 
       Game.PlaySound(SoundType.collectAchievement);
     }

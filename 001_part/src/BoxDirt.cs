@@ -1,26 +1,18 @@
 using UnityEngine;
 
 /// <summary>
-/// A dirt patch of a box, washed off with the hose. It shrinks with the dirt left and hides when
-/// clean.
+/// A dirt patch of a box, washed off with the hose. It fades with the dirt left (its collider keeps
+/// its size, so the hose still finds the last of it) and hides when clean.
 /// </summary>
 public class BoxDirt : MonoBehaviour
 {
   private float amount = 1f; //dirt left: 1 full, 0 clean
-  private Vector3 scale;
-
-
-  private void Awake()
-  {
-    scale = transform.localScale;
-  }
 
 
   //shown again in a dirty box: full dirt
   private void OnEnable()
   {
-    amount = 1f;
-    transform.localScale = scale;
+    SetAmount(1f);
   }
 
 
@@ -29,14 +21,18 @@ public class BoxDirt : MonoBehaviour
   /// </summary>
   public bool OnClean(float _amount)
   {
-    amount -= _amount;
-    if (amount > 0f)
-    {
-      transform.localScale = scale * amount;
-      return false;
-    }
+    SetAmount(amount - _amount);
+    if (amount > 0f) { return false; }
 
     gameObject.SetActive(false);
     return true;
+  }
+
+
+  private void SetAmount(float _amount)
+  {
+    amount = _amount;
+    Renderer rend = GetComponent<Renderer>();
+    if (rend != null) { Color c = rend.material.color; c.a = Mathf.Clamp01(amount); rend.material.color = c; }
   }
 }

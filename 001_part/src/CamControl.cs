@@ -116,7 +116,8 @@ public class CamControl : MonoBehaviour
     }
 
     GameObject obj = ClickRayCast.GetObjectUnderPoint((int)_gesture.Position.x, (int)_gesture.Position.y);
-    tappedBox = obj != null ? obj.GetComponent<AnimalBox>() : null;
+    // the animal, the equipment or the clipboard in a box is the box too
+    tappedBox = obj != null ? obj.GetComponentInParent<AnimalBox>() : null;
     if (tappedBox != null)
     {
       FocusManager.RequestFocus(gameObject, FocusPriority.active);

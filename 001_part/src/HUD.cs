@@ -334,6 +334,8 @@ public class HUD : MonoBehaviour
 		}
 		icons[(int)_type] = tex;
 		
+		// a popup stops the drags under it, so a running stroke would keep the focus
+		BoxInteraction.InterruptStroke();
 		actPopup = p;
 		p.Show(true);
 	}

@@ -100,8 +100,6 @@ public class FlurryHandler : MonoBehaviour
 
 		Debug.Log("Flurry EndSession: flurryActive = false");
 		
-		sessionActive = false;
-
 		Dictionary<string, string> _params = new Dictionary<string, string>();
 		foreach(KeyValuePair<string, int> kvp in dict)
 		{
@@ -109,6 +107,7 @@ public class FlurryHandler : MonoBehaviour
 		}
 		
 		LogEvent ("Close", _params);
+		sessionActive = false;
 
 		using(AndroidJavaClass cls_UnityPlayer = new AndroidJavaClass("com.unity3d.player.UnityPlayer"))
 		{
@@ -262,7 +261,7 @@ public class FlurryHandler : MonoBehaviour
 				}
 			}
 			
-			instance.cls_FlurryAgent.CallStatic<AndroidJavaObject>( "logEvent", eventId, obj_HashMap );
+			instance.cls_FlurryAgent.CallStatic<AndroidJavaObject>( "logEvent", eventId, obj_HashMap, timed );
 		}
 		
 	}

@@ -78,7 +78,7 @@ public class FontManager : MonoBehaviour
 
 		// Pre-renders every character the loaded texts use plus digits, so glyphs are in the
 		// texture before first display.
-		fontCounter.RequestCharactersInTexture(locaChars+"0123456789");
+		fontStd.RequestCharactersInTexture(locaChars+"0123456789");
 		fontBold.RequestCharactersInTexture(locaChars + "0123456789");
 		fontCounter.RequestCharactersInTexture("0123456789");
 	}

@@ -58,6 +58,6 @@ public class OptionsMenuUI : MonoBehaviour
 	
 	public void SetState(OptionsMenu.State _state){
 		state = _state;
-		objStartButton.SetActive(state == OptionsMenu.State.start);
+		if(state == OptionsMenu.State.start) objStartButton.SetActive(true);
 	}
 }

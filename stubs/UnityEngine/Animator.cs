@@ -1,9 +1,11 @@
 // Stand-in for the engine's animation module (Animator, StateMachineBehaviour, AnimatorStateInfo, AnimationEvent):
-// parameters plus a tiny controller the host fills per prefab: a trigger enters its state (the current one exits),
-// after the state's length its animation events are sent to the GameObject's scripts and it exits to no state.
+// parameters plus a tiny controller the host fills per prefab: a trigger enters its state (the current one exits), a
+// state with conditions is entered while no state plays and the parameters have those values; after the state's length
+// its animation events are sent to the GameObject's scripts and it exits to no state.
 // Each Animator runs its own copies of the states' StateMachineBehaviours.
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using System.Reflection;
 
 namespace UnityEngine
@@ -17,6 +19,8 @@ namespace UnityEngine
   {
     public string name;
     public string trigger;
+    /// <summary>Parameter values (bool or int) that enter this state while no state plays; null: by trigger only.</summary>
+    public List<KeyValuePair<string, object>> when;
     public float length;
     public List<StateMachineBehaviour> behaviours = new List<StateMachineBehaviour>();
     public List<AnimationEvent> events = new List<AnimationEvent>();
@@ -93,6 +97,13 @@ namespace UnityEngine
         foreach (StateMachineBehaviour smb in Behaviours(s)) smb.OnStateEnter(this, GetCurrentAnimatorStateInfo(0), 0);
         return;
       }
+      if (current != null) return;
+      AnimatorControllerState next = controller.states.Find(s => s.when != null && s.when.All(c =>
+        (parameters.TryGetValue(c.Key, out object v) ? v : c.Value is bool ? false : (object)0).Equals(c.Value)));
+      if (next == null) return;
+      current = next;
+      stateTime = 0f;
+      foreach (StateMachineBehaviour smb in Behaviours(next)) smb.OnStateEnter(this, GetCurrentAnimatorStateInfo(0), 0);
     }
 
     void Exit()

@@ -86,13 +86,16 @@ namespace UnityEngine
       Step();
     }
 
-    public static void Drag(float x1, float y1, float x2, float y2, float seconds)
+    public static void Drag(float x1, float y1, float x2, float y2, float seconds) => Drag(seconds, new Vector2(x1, y1), new Vector2(x2, y2));
+
+    /// <summary>A finger moved along the points in straight legs, in seconds overall.</summary>
+    public static void Drag(float seconds, params Vector2[] path)
     {
-      Vector2 a = new Vector2(x1, y1), b = new Vector2(x2, y2);
-      int n = Math.Max(2, (int)Math.Round(seconds / FrameTime));
-      StepTouch(TouchPhase.Began, a);
-      for (int i = 1; i <= n; i++) StepTouch(TouchPhase.Moved, Vector2.Lerp(a, b, i / (float)n));
-      StepTouch(TouchPhase.Ended, b);
+      int n = Math.Max(2, (int)Math.Round(seconds / FrameTime / (path.Length - 1)));
+      StepTouch(TouchPhase.Began, path[0]);
+      for (int k = 1; k < path.Length; k++)
+        for (int i = 1; i <= n; i++) StepTouch(TouchPhase.Moved, Vector2.Lerp(path[k - 1], path[k], i / (float)n));
+      StepTouch(TouchPhase.Ended, path[path.Length - 1]);
       Step();
     }
 

@@ -36,8 +36,10 @@ namespace UnityEngine
     }
 
     public void Stop() { playing = false; }
-    public void PlayOneShot(AudioClip clip) { }
-    public void PlayOneShot(AudioClip clip, float volumeScale) { }
+    /// <summary>The clip PlayOneShot played last (what the speaker gave out).</summary>
+    public AudioClip lastOneShot;
+    public void PlayOneShot(AudioClip clip) { lastOneShot = clip; }
+    public void PlayOneShot(AudioClip clip, float volumeScale) { lastOneShot = clip; }
   }
 
   public class ParticleSystem : Component, IFrameUpdate
