@@ -7,7 +7,8 @@ public class DayTests
   // HUD buttons at x 100: delivery y 270, request 340, clock-out 410; popup OK/accept (712,544), deny (312,544)
   static void Gui(float x, float y, float seconds = 1.5f) { Zoo.TapGui(x, y); Host.Run(seconds); }
   static AnimalBox Box(int house, int box = 0) => ParkManager.instance.houses[house].boxes[box];
-  static void Give(AnimalBox box, int equipment, string item) => box.equipments[equipment].OnItem(Inventory.GetItemData(item), false);
+  static void Give(AnimalBox box, int equipment, string item) =>    // what an item dropped from the inventory does
+    box.equipments[equipment].OnItem(Inventory.GetItemData(item), false);
   static string[] Day() => Object.FindObjectOfType<DayManager>().GetSaveData().Split('|');    // dayTime|counter|day|played|ready
   static string Ready(string name) => "§0&§0&§-1&§0&§0&1$" + name + "&1&0&2&0.5&1&1&-1&0&0&!";
 
@@ -46,6 +47,8 @@ public class DayTests
     Assert.Equal(0, zebra.equipments[0].charge);
     Assert.False(zebra.todoMarker.activeSelf);
     Assert.DoesNotContain("ShowIntertitial", Zoo.Log());
+    Host.Pause(true);    // stopped at the popup: the save before the night stays
+    Assert.DoesNotContain("SAVE!!!", Zoo.Log());
     Gui(712, 544);
     Assert.Contains("\"Day 2\"", Host.Dump());
     Assert.Contains("AdmobWrapper: ShowIntertitial()", Zoo.Log());

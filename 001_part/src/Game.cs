@@ -50,10 +50,11 @@ public class Game : MonoBehaviour
     crossPromo.Init();
   }
 
-  /// The app going to the background is when the game keeps its state.
+  /// The app going to the background is when the game keeps its state; not while the clock-out
+  /// popup is up, as FinishDay saved the day before its night.
   void OnApplicationPause(bool _pause)
   {
-    if (_pause)
+    if (_pause && !HUD.IsPopupActive(PopupType.clockout))
     {
       Savegame.Save();
     }

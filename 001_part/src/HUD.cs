@@ -543,6 +543,11 @@ public class HUD : MonoBehaviour
 		return false;
 	}
 	
+	public static bool IsPopupActive(PopupType _type)
+	{
+		return instance.actPopup != null && instance.actPopup.type == _type;
+	}
+	
 	public static bool IsStoreVisible()
 	{
 		return Store.IngameStoreUI.IsVisible();
