@@ -135,7 +135,7 @@ public static partial class ZooScene
     box.animalType = type;
     box.camPosition = CamTarget("Cam", t, 0, 10, 0);
     box.camStrokePosition = CamTarget("CamStroke", t, 0, 5, 0);
-    box.camPositionLeave = CamTarget("CamLeave", t, -x, 30, -4);
+    box.camPositionLeave = CamTarget("CamLeave", t, -x, 40, -4);
     box.readyPosition = Position("Ready", t, 0, 0, AnimalActionType.ready);
     Position("Idle1", t, -2.5f, 1.5f, AnimalActionType.idle);
     Position("Idle2", t, 2.5f, 1.5f, AnimalActionType.idle);
@@ -397,7 +397,7 @@ public static partial class ZooScene
     OptionsMenu menu = Add<OptionsMenu>(Obj("OptionsMenu", root));
     menu.urlPolicy = "https://example.org/zoo/privacy";
     menu.ui = Add<OptionsMenuUI>(menu.gameObject);
-    menu.ui.objStartButton = Obj("OptionsStartButton", null, -18, 2, 12);
+    menu.ui.objStartButton = Obj("OptionsStartButton", null, -14, 2, 13);
     Collider(menu.ui.objStartButton, 3, 1, 2);
   }
 }

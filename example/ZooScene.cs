@@ -121,14 +121,14 @@ public static partial class ZooScene
     crossPromo.urlFacebookBrowser = "https://example.org/zoo";
     crossPromo.urlFacebookApp = "fb://zoo";
 
-    GameObject camObj = Obj("Camera_Sleep", null, 0, 30, 0);
+    GameObject camObj = Obj("Camera_Sleep", null, 0, 40, 0);
     Camera cam = Add<Camera>(camObj);
     CamControl camControl = Add<CamControl>(camObj);
     Add<HeadTracker>(camObj);
     Add<TapRecognizer>(camObj);
     Add<DragRecognizer>(camObj);
     camControl.cam = cam;
-    camControl.startTarget = CamTarget("CamStart", null, 0, 30, 0);
+    camControl.startTarget = CamTarget("CamStart", null, 0, 40, 0);
     camControl.scrollBounds = new Rect(-10, -8, 20, 16);
     Add<Projector>(Obj("projector", null, 0, 20, 0));
 
@@ -190,9 +190,9 @@ public static partial class ZooScene
     tutorial.saveId = 6;
 
     park.houses = new AnimalHouse[] {
-      BuildHouse(zoo.transform, AnimalType.elephant, -12, 2, data),
-      BuildHouse(zoo.transform, AnimalType.zebra, 8, 1, data),
-      BuildHouse(zoo.transform, AnimalType.hippo, 16, 1, data) };
+      BuildHouse(zoo.transform, AnimalType.elephant, -7, 2, data),
+      BuildHouse(zoo.transform, AnimalType.zebra, 4, 1, data),
+      BuildHouse(zoo.transform, AnimalType.hippo, 11, 1, data) };
 
     // decorations of the park: one for the standard season and one for the holiday
     Add<DecoObject>(Sign("ParkTree", zoo.transform, -4)).season = Season.standard;

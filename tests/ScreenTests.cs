@@ -174,7 +174,7 @@ public class ScreenTests
     Host.Run(0.5f);
     Assert.InRange(hose.transform.position.z, -4f, -0.5f);
     Host.Run(0.6f);
-    Assert.Equal(new Vector3(8, 3, 0.5f), hose.transform.position);
+    Assert.Equal(new Vector3(4, 3, 0.5f), hose.transform.position);
     Assert.True(hose.particles.emission.enabled);
     hose.Show(false, false);
     Host.Run(0.5f);

@@ -5,8 +5,7 @@ using Xunit;
 
 public class StoreTests
 {
-  // the hippo box's left part (its right part lies under the HUD's News button)
-  static void TapHippoBox() { Zoo.Tap(ParkManager.instance.houses[2].boxes[0].transform.position + new Vector3(-2.5f, 0, -1)); Host.Run(0.2f); }
+  static void TapHippoBox() { Zoo.Tap(ParkManager.instance.houses[2].boxes[0].transform.position); Host.Run(0.2f); }
   static void Store(float x) { Zoo.TapGui(x, 570); Host.Run(0.2f); }    // the store's buttons: coins 300, billing 500, close 700
   static void Hud(float y) { Zoo.TapGui(900, y); Host.Run(0.2f); }      // HUD's right buttons: close 40, shop 130, news 270, video 340
 

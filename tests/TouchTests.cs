@@ -38,7 +38,7 @@ public class TouchTests
     Assert.Equal(el[0].camPositionLeave.transform.position, CamControl.instance.transform.position);
     Zoo.TapGui(100, 200);
     Host.Run(1.5f);
-    Assert.Equal(new Vector3(0, 30, 0), CamControl.instance.transform.position);
+    Assert.Equal(new Vector3(0, 40, 0), CamControl.instance.transform.position);
   }
 
   [Fact]

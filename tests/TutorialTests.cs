@@ -74,7 +74,7 @@ public class TutorialTests
     Assert.True(particles.transform.position.x > HeadTracker.GetLookatPosition().x);
     Button(130);    // back
     Host.Run(2f);
-    Zoo.Tap(zebra.equipments[0].transform.position);    // its centre is under the news button
+    Zoo.Tap(zebra.transform.position);
     Host.Run(3f);
     Assert.Equal(zebra, ParkManager.actAnimalBox);
     Step(8, "TUT_REQUEST");

@@ -58,7 +58,7 @@ namespace UnityEngine
           try { f.FrameUpdate(); } catch (Exception e) { Debug.LogException(e); }
       GUI.BeginFrame();
       foreach (Component c in comps.ToArray())
-        if (c.on && !c.destroyed) Send(c, "OnGUI");
+        if (c.on && !c.destroyed) { GUI.depth = 0; Send(c, "OnGUI"); }    // each script draws at its own depth
       foreach (var d in destroys.ToArray())
         if (d.at <= Time.time + 1e-4f) { destroys.Remove(d); DestroyNow(d.obj, true); }
       if (pendingScene >= 0) { int n = pendingScene; pendingScene = -1; LoadScene(n); }
