@@ -102,8 +102,7 @@ public static partial class ZooScene
     flurry.apiKeyAndroidGoogleFree = "ZOO-FREE-KEY";
     Store.IngameStore store = Add<Store.IngameStore>(Obj("IngameStore", root.transform));
     store.products = new Store.StoreProduct[] {
-      new Store.StoreProduct { id = "animal_hippo", coins = 300, title = "Hippos" },
-      new Store.StoreProduct { id = "full_version", coins = 5000, title = "Full version" } };
+      new Store.StoreProduct { id = "animal_hippo", coins = 300, title = "Hippos" } };
     Add<Store.IngameStoreUI>(Obj("IngameStoreUI", root.transform));
     SpecialIapHandler iap = Add<SpecialIapHandler>(Obj("SpecialIapHandler", root.transform));
     iap.idFullVersion = "full_version";
