@@ -3,7 +3,7 @@
 // game calls back), SetState(standard) gives it back through releaseFocusCallback. Draws nothing.
 namespace CrossPromo
 {
-  public enum PlatformID { google, ios, amazon }
+  public enum PlatformID { google }
   public enum State { standard, full }
 
   public delegate void StandardDelegate();

@@ -80,7 +80,7 @@ public enum AnimalState
 
 public enum BabiesState
 {
-  undef, idle, watch
+  undef, watch
 }
 
 public enum BoxEquipmentType

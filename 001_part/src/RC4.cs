@@ -43,7 +43,7 @@ public static class RC4
 }
 
 /// <summary>
-/// Object form of RC4: Encrypt turns InClearText into CryptedText, Decrypt the reverse.
+/// Object form of RC4: Encrypt turns InClearText into CryptedText.
 /// </summary>
 public class RC4Engine
 {
@@ -60,10 +60,5 @@ public class RC4Engine
   public void Encrypt()
   {
     CryptedText = RC4.Encrypt(key, InClearText);
-  }
-
-  public void Decrypt()
-  {
-    InClearText = RC4.Decrypt(key, CryptedText);
   }
 }

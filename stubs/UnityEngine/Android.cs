@@ -18,9 +18,6 @@ namespace UnityEngine
   public struct jvalue
   {
     public IntPtr l;
-    public bool z;
-    public int i;
-    public float f;
   }
 
   public class AndroidJavaObject : IDisposable
@@ -70,11 +67,9 @@ namespace UnityEngine
       handle = IntPtr.Zero;
     }
 
-    public void Call(string methodName, params object[] args) { Invoke(methodName, args, false); }
     public T Call<T>(string methodName, params object[] args) => (T)Invoke(methodName, args, false);
     public void CallStatic(string methodName, params object[] args) { Invoke(methodName, args, true); }
     public T CallStatic<T>(string methodName, params object[] args) => (T)Invoke(methodName, args, true);
-    public T Get<T>(string fieldName) => (T)Field(fieldName, false);
     public T GetStatic<T>(string fieldName) => (T)Field(fieldName, true);
 
     object Field(string fieldName, bool isStatic)
@@ -149,7 +144,7 @@ namespace UnityEngine
     public static IntPtr GetMethodID(IntPtr javaClass, string methodName, string signature) => AndroidJavaObject.Register(methodName);
 
     public static jvalue[] CreateJNIArgArray(object[] args) => args.Select(a =>
-      a is bool b ? new jvalue { z = b } : a is int i ? new jvalue { i = i } : a is float f ? new jvalue { f = f }
+      a is bool || a is int || a is float ? new jvalue()
       : new jvalue { l = a == null ? IntPtr.Zero : (a as AndroidJavaObject ?? new AndroidJavaObject("java.lang.String", a.ToString())).GetRawObject() }).ToArray();
   }
 

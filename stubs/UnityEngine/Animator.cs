@@ -29,7 +29,6 @@ namespace UnityEngine
   public struct AnimatorStateInfo
   {
     internal string name;
-    public float length { get; internal set; }
     public bool IsName(string stateName) => name == stateName;
   }
 
@@ -63,13 +62,10 @@ namespace UnityEngine
       Consume();
     }
 
-    public void ResetTrigger(string name) { parameters.Remove(name); }
     public void SetBool(string name, bool value) { parameters[name] = value; }
     public bool GetBool(string name) => parameters.TryGetValue(name, out object v) && v is bool b && b;
     public void SetInteger(string name, int value) { parameters[name] = value; }
-    public int GetInteger(string name) => parameters.TryGetValue(name, out object v) && v is int i ? i : 0;
     public void SetFloat(string name, float value) { parameters[name] = value; }
-    public float GetFloat(string name) => parameters.TryGetValue(name, out object v) && v is float f ? f : 0f;
 
     /// <summary>Back to the start: no parameters, no state (no callbacks).</summary>
     public void Rebind()
@@ -79,7 +75,7 @@ namespace UnityEngine
     }
 
     public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layerIndex) =>
-      new AnimatorStateInfo { name = current?.name, length = current != null ? current.length : 0f };
+      new AnimatorStateInfo { name = current?.name };
 
     bool Running => isActiveAndEnabled && controller != null;
 

@@ -15,11 +15,8 @@ namespace UnityEngine
     public static float time { get; private set; }
     public static float deltaTime => Host.FrameTime;
     public static float fixedDeltaTime { get; set; } = Host.FrameTime;
-    public static float unscaledDeltaTime => Host.FrameTime;
-    public static float timeScale { get; set; } = 1f;
-    public static float realtimeSinceStartup => time;
     internal static void Advance() { frameCount++; time = (float)(frameCount * (double)Host.FrameTime); }
-    internal static void Reset() { frameCount = 0; time = 0f; fixedDeltaTime = Host.FrameTime; timeScale = 1f; }
+    internal static void Reset() { frameCount = 0; time = 0f; fixedDeltaTime = Host.FrameTime; }
   }
 
   public enum TouchPhase { Began, Moved, Stationary, Ended, Canceled }
@@ -28,35 +25,20 @@ namespace UnityEngine
   {
     public int fingerId;
     public TouchPhase phase;
-    public Vector2 position, deltaPosition;
-    public float deltaTime;
-    public int tapCount;
+    public Vector2 position;
   }
 
-  public enum KeyCode
-  {
-    None = 0, Backspace = 8, Tab = 9, Return = 13, Escape = 27, Space = 32,
-    Alpha0 = 48, Alpha1, Alpha2, Alpha3, Alpha4, Alpha5, Alpha6, Alpha7, Alpha8, Alpha9,
-    A = 97, B, C, D, E, F, G, H, I, J, K, L, M, N, O, P, Q, R, S, T, U, V, W, X, Y, Z,
-    UpArrow = 273, DownArrow, RightArrow, LeftArrow, Menu = 319, Mouse0 = 323,
-  }
+  public enum KeyCode { Space = 32 }
 
   public static class Input
   {
     internal static Touch? next;
     static Touch? touch;
-    static Vector3 mouse;
     static readonly HashSet<KeyCode> keys = new HashSet<KeyCode>();
     public static Vector3 acceleration { get; set; }
-    public static bool multiTouchEnabled { get; set; } = true;
     public static int touchCount => touch.HasValue ? 1 : 0;
     public static Touch[] touches => touch.HasValue ? new[] { touch.Value } : new Touch[0];
     public static Touch GetTouch(int index) => touches[index];
-    public static Vector3 mousePosition => mouse;
-    public static bool GetMouseButton(int button) =>
-      button == 0 && touch.HasValue && touch.Value.phase != TouchPhase.Ended && touch.Value.phase != TouchPhase.Canceled;
-    public static bool GetMouseButtonDown(int button) => button == 0 && touch.HasValue && touch.Value.phase == TouchPhase.Began;
-    public static bool GetMouseButtonUp(int button) => button == 0 && touch.HasValue && touch.Value.phase == TouchPhase.Ended;
     public static bool GetKey(KeyCode key) => keys.Contains(key);
     /// <summary>Host: holds a key down or releases it.</summary>
     public static void SetKey(KeyCode key, bool down) { if (down) keys.Add(key); else keys.Remove(key); }
@@ -64,39 +46,29 @@ namespace UnityEngine
     {
       touch = next;
       next = null;
-      if (touch.HasValue) mouse = touch.Value.position;
     }
-    internal static void Reset() { next = touch = null; mouse = Vector3.zero; keys.Clear(); acceleration = Vector3.zero; multiTouchEnabled = true; }
+    internal static void Reset() { next = touch = null; keys.Clear(); acceleration = Vector3.zero; }
   }
 
-  public enum NetworkReachability { NotReachable, ReachableViaCarrierDataNetwork, ReachableViaLocalAreaNetwork }
-  public enum RuntimePlatform { OSXEditor = 0, OSXPlayer = 1, WindowsPlayer = 2, WindowsEditor = 7, IPhonePlayer = 8, Android = 11, LinuxPlayer = 13 }
+  public enum NetworkReachability { NotReachable, ReachableViaLocalAreaNetwork }
 
   public static class Application
   {
     public static bool isEditor => false;
-    public static bool isMobilePlatform => true;
     public static string version => "1.0";
-    public static RuntimePlatform platform => RuntimePlatform.Android;
     public static NetworkReachability internetReachability { get; set; } = NetworkReachability.ReachableViaLocalAreaNetwork;
-    public static int targetFrameRate { get; set; } = 30;
-    public static string persistentDataPath => PlayerPrefs.Folder;
     public static void OpenURL(string url) => Console.WriteLine("OpenURL: " + url);
-    public static void Quit() => Host.Quit();
   }
 
   public static class Screen
   {
     public static int width { get; set; } = 1024;
     public static int height { get; set; } = 768;
-    public static float dpi { get; set; } = 160f;
   }
 
   public static class SystemInfo
   {
     public static int systemMemorySize { get; set; } = 1024;
-    public static string deviceModel { get; set; } = "Stand-in device";
-    public static string operatingSystem => "Android OS";
   }
 
   public static class QualitySettings
@@ -111,13 +83,12 @@ namespace UnityEngine
     }
   }
 
-  public enum AndroidActivityIndicatorStyle { DontShow = -1, Large = 0, InversedLarge = 1, Small = 2, InversedSmall = 3 }
+  public enum AndroidActivityIndicatorStyle { Small = 2 }
 
   public static class Handheld
   {
     public static void SetActivityIndicatorStyle(AndroidActivityIndicatorStyle style) => Console.WriteLine("Handheld: activity indicator style " + style);
     public static void StartActivityIndicator() => Console.WriteLine("Handheld: activity indicator started");
-    public static void StopActivityIndicator() => Console.WriteLine("Handheld: activity indicator stopped");
   }
 
   /// <summary>Keeps its keys in `playerprefs.txt` (one JSON object: key -> [type, value]) in ZOO_DATA or the current folder.</summary>
@@ -136,13 +107,9 @@ namespace UnityEngine
 
     public static bool HasKey(string key) => Prefs.ContainsKey(key);
     public static int GetInt(string key, int defaultValue = 0) => Get(key, "int") is string v ? int.Parse(v, CultureInfo.InvariantCulture) : defaultValue;
-    public static float GetFloat(string key, float defaultValue = 0f) => Get(key, "float") is string v ? float.Parse(v, CultureInfo.InvariantCulture) : defaultValue;
     public static string GetString(string key, string defaultValue = "") => Get(key, "string") ?? defaultValue;
     public static void SetInt(string key, int value) => Set(key, "int", value.ToString(CultureInfo.InvariantCulture));
-    public static void SetFloat(string key, float value) => Set(key, "float", value.ToString("R", CultureInfo.InvariantCulture));
     public static void SetString(string key, string value) => Set(key, "string", value);
-    public static void DeleteKey(string key) { Prefs.Remove(key); Save(); }
-    public static void DeleteAll() { Prefs.Clear(); Save(); }
     public static void Save()
     {
       Directory.CreateDirectory(Folder);
@@ -153,7 +120,6 @@ namespace UnityEngine
   public class TextAsset : Object
   {
     public byte[] bytes { get; }
-    public string text => new StreamReader(new MemoryStream(bytes)).ReadToEnd();
     public TextAsset(byte[] bytes) { this.bytes = bytes; }
   }
 
@@ -180,24 +146,18 @@ namespace UnityEngine
       return asset;
     }
     public static T Load<T>(string path) where T : Object => Load(path) as T;
-    public static Object Load(string path, Type type) { Object o = Load(path); return type.IsInstanceOfType(o) ? o : null; }
   }
 
   public static class Debug
   {
     public static void Log(object message) => Console.WriteLine(message);
-    public static void Log(object message, Object context) => Console.WriteLine(message);
-    public static void LogFormat(string format, params object[] args) => Console.WriteLine(format, args);
     public static void LogWarning(object message) => Console.WriteLine("Warning: " + message);
-    public static void LogWarning(object message, Object context) => LogWarning(message);
     public static void LogError(object message) => Console.WriteLine("Error: " + message);
-    public static void LogError(object message, Object context) => LogError(message);
     public static void LogException(Exception e)
     {
       Console.WriteLine($"Exception: {e.GetType().Name}: {e.Message}");
       string[] lines = Array.FindAll((e.StackTrace ?? "").Split('\n'), l => !l.Contains(" System.Reflection."));
       for (int i = 0; i < lines.Length && i < 4; i++) Console.WriteLine(lines[i].TrimEnd());
     }
-    public static void LogException(Exception e, Object context) => LogException(e);
   }
 }

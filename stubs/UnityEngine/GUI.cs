@@ -8,41 +8,22 @@ using System.Text;
 
 namespace UnityEngine
 {
-  public enum TextAnchor { UpperLeft, UpperCenter, UpperRight, MiddleLeft, MiddleCenter, MiddleRight, LowerLeft, LowerCenter, LowerRight }
-
-  public enum ScaleMode { StretchToFill, ScaleAndCrop, ScaleToFit }
+  public enum TextAnchor { UpperLeft, MiddleCenter = 4, LowerLeft = 6, LowerRight = 8 }
 
   [Serializable]
   public class GUIStyleState
   {
     public Texture2D background;
-    public Color textColor = Color.black;
   }
 
   [Serializable]
   public class GUIStyle
   {
     public string name = "";
-    public GUIStyleState normal = new GUIStyleState(), hover = new GUIStyleState(), active = new GUIStyleState();
+    public GUIStyleState normal = new GUIStyleState();
     public Font font;
-    public int fontSize;
-    public TextAnchor alignment;
     public float fixedWidth, fixedHeight;
-    public RectOffset margin = new RectOffset(), padding = new RectOffset();
-    public bool wordWrap;
-
-    public GUIStyle() { }
-
-    public GUIStyle(GUIStyle other)
-    {
-      name = other.name; font = other.font; fontSize = other.fontSize; alignment = other.alignment;
-      fixedWidth = other.fixedWidth; fixedHeight = other.fixedHeight; wordWrap = other.wordWrap;
-      normal = Copy(other.normal); hover = Copy(other.hover); active = Copy(other.active);
-      margin = new RectOffset(other.margin.left, other.margin.right, other.margin.top, other.margin.bottom);
-      padding = new RectOffset(other.padding.left, other.padding.right, other.padding.top, other.padding.bottom);
-    }
-
-    static GUIStyleState Copy(GUIStyleState s) => new GUIStyleState { background = s.background, textColor = s.textColor };
+    public RectOffset margin = new RectOffset();
   }
 
   [Serializable]
@@ -51,11 +32,6 @@ namespace UnityEngine
     public static GUIContent none => new GUIContent();
     public string text = "";
     public Texture image;
-
-    public GUIContent() { }
-    public GUIContent(string text) { this.text = text; }
-    public GUIContent(Texture image) { this.image = image; }
-    public GUIContent(string text, Texture image) { this.text = text; this.image = image; }
   }
 
   public static class GUI
@@ -112,19 +88,12 @@ namespace UnityEngine
 
     public static void Label(Rect position, string text) { Record("Label", position, text, null, null); }
     public static void Label(Rect position, string text, GUIStyle style) { Record("Label", position, text, null, style); }
-    public static void Label(Rect position, Texture image) { Record("Label", position, null, image, null); }
-    public static void Label(Rect position, Texture image, GUIStyle style) { Record("Label", position, null, image, style); }
-    public static void Label(Rect position, GUIContent content) { Record("Label", position, content.text, content.image, null); }
     public static void Label(Rect position, GUIContent content, GUIStyle style) { Record("Label", position, content.text, content.image, style); }
 
     public static void Box(Rect position, string text) { Record("Box", position, text, null, null); }
-    public static void Box(Rect position, string text, GUIStyle style) { Record("Box", position, text, null, style); }
 
     public static bool Button(Rect position, string text) => Clicked(Record("Button", position, text, null, null));
     public static bool Button(Rect position, string text, GUIStyle style) => Clicked(Record("Button", position, text, null, style));
-    public static bool Button(Rect position, Texture image) => Clicked(Record("Button", position, null, image, null));
-    public static bool Button(Rect position, Texture image, GUIStyle style) => Clicked(Record("Button", position, null, image, style));
-    public static bool Button(Rect position, GUIContent content) => Clicked(Record("Button", position, content.text, content.image, null));
     public static bool Button(Rect position, GUIContent content, GUIStyle style) => Clicked(Record("Button", position, content.text, content.image, style));
 
     /// <summary>True when a touch ends inside the absolute rect this frame (touch y is up, GUI y down).</summary>
@@ -138,17 +107,9 @@ namespace UnityEngine
     }
 
     public static void DrawTexture(Rect position, Texture image) { Record("DrawTexture", position, null, image, null); }
-    public static void DrawTexture(Rect position, Texture image, ScaleMode scaleMode) { Record("DrawTexture", position, null, image, null); }
-    public static void DrawTexture(Rect position, Texture image, ScaleMode scaleMode, bool alphaBlend) { Record("DrawTexture", position, null, image, null); }
 
     public static void BeginGroup(Rect position) { BeginGroup(position, null, null, null); }
-    public static void BeginGroup(Rect position, GUIStyle style) { BeginGroup(position, null, null, style); }
-    public static void BeginGroup(Rect position, string text) { BeginGroup(position, text, null, null); }
-    public static void BeginGroup(Rect position, string text, GUIStyle style) { BeginGroup(position, text, null, style); }
     public static void BeginGroup(Rect position, Texture image) { BeginGroup(position, null, image, null); }
-    public static void BeginGroup(Rect position, Texture image, GUIStyle style) { BeginGroup(position, null, image, style); }
-    public static void BeginGroup(Rect position, GUIContent content) { BeginGroup(position, content.text, content.image, null); }
-    public static void BeginGroup(Rect position, GUIContent content, GUIStyle style) { BeginGroup(position, content.text, content.image, style); }
 
     static void BeginGroup(Rect position, string text, Texture image, GUIStyle style)
     {

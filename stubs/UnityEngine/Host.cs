@@ -22,7 +22,6 @@ namespace UnityEngine
     static readonly Dictionary<(Type, string), MethodInfo[]> methods = new Dictionary<(Type, string), MethodInfo[]>();
     internal static int pendingScene = -1;
     static bool loading;
-    static Vector2 lastTouch;
 
     // ---- scenes and frames ----
 
@@ -51,8 +50,6 @@ namespace UnityEngine
       foreach (Coroutine co in coroutines.ToArray())
         if (!co.done && Ready(co)) Advance(co);
       coroutines.RemoveAll(co => co.done);
-      foreach (Component c in all)
-        if (c.on && c.started && !c.destroyed) Send(c, "LateUpdate");
       foreach (Component c in comps.ToArray())
         if (c is IFrameUpdate f && c.on)
           try { f.FrameUpdate(); } catch (Exception e) { Debug.LogException(e); }
@@ -73,9 +70,7 @@ namespace UnityEngine
 
     static void StepTouch(TouchPhase phase, Vector2 p)
     {
-      Input.next = new Touch { fingerId = 0, phase = phase, position = p, deltaPosition = phase == TouchPhase.Began ? Vector2.zero : p - lastTouch,
-        deltaTime = FrameTime, tapCount = 1 };
-      lastTouch = p;
+      Input.next = new Touch { fingerId = 0, phase = phase, position = p };
       Step();
     }
 
@@ -100,7 +95,6 @@ namespace UnityEngine
     }
 
     public static void Pause(bool paused) => SendAll("OnApplicationPause", paused, true);
-    public static void Quit() => SendAll("OnApplicationQuit", null, false);
     static void SendAll(string msg, object arg, bool hasArg)
     {
       foreach (Component c in comps.ToArray())
@@ -281,7 +275,6 @@ namespace UnityEngine
     {
       WaitForSeconds _ => Time.time >= co.until - 1e-4f,
       Coroutine inner => inner.done,
-      CustomYieldInstruction custom => !custom.keepWaiting,
       _ => true,
     };
 
@@ -294,7 +287,7 @@ namespace UnityEngine
       catch (Exception e) { Debug.LogException(e); Finish(co); return; }
       co.wait = co.routine.Current;
       if (co.wait is WaitForSeconds w) co.until = Time.time + w.seconds;
-      else if (co.wait is IEnumerator nested && !(co.wait is CustomYieldInstruction)) co.wait = StartCoroutine(co.owner, nested);
+      else if (co.wait is IEnumerator nested) co.wait = StartCoroutine(co.owner, nested);
     }
 
     /// <summary>A coroutine waiting for the finished one resumes in the same frame.</summary>
@@ -330,7 +323,7 @@ namespace UnityEngine
 
     static GameObject CopyTree(GameObject src, Transform parent, Dictionary<Object, Object> map)
     {
-      GameObject go = new GameObject(src.name) { layer = src.layer, tag = src.tag, self = src.self };
+      GameObject go = new GameObject(src.name) { layer = src.layer, self = src.self };
       Transform st = src.transform, t = go.transform;
       map[src] = go;
       map[st] = t;

@@ -1,5 +1,5 @@
 // Stand-in for the engine's audio, particle and rendering assets (AudioSource, AudioClip, ParticleSystem, Renderer,
-// MeshRenderer, SkinnedMeshRenderer, Material, Texture, Texture2D, Sprite, Font, Projector): nothing is played or
+// MeshRenderer, Material, Texture, Texture2D, Sprite, Font, Projector): nothing is played or
 // drawn; plain objects keep the state the scripts set and read. A particle system plays on awake (from its first
 // use in the active scene), emits rate x lifetime particles while playing with emission on, stops after its
 // duration unless it loops, and its last particles live one lifetime after it stopped emitting.
@@ -9,12 +9,9 @@ namespace UnityEngine
 {
   public class AudioClip : Object
   {
-    public float length = 1f;
-
-    public AudioClip(string name, float length = 1f)
+    public AudioClip(string name)
     {
       this.name = name;
-      this.length = length;
     }
   }
 
@@ -23,19 +20,10 @@ namespace UnityEngine
     public AudioClip clip;
     public bool loop;
     public float volume = 1f;
-    bool playing;
-    float startTime;
 
-    /// <summary>A looped clip plays until Stop, another one for its length.</summary>
-    public bool isPlaying => playing && clip != null && (loop || Time.time - startTime < clip.length);
+    public void Play() { }
 
-    public void Play()
-    {
-      playing = true;
-      startTime = Time.time;
-    }
-
-    public void Stop() { playing = false; }
+    public void Stop() { }
     /// <summary>The clip PlayOneShot played last (what the speaker gave out).</summary>
     public AudioClip lastOneShot;
     public void PlayOneShot(AudioClip clip) { lastOneShot = clip; }
@@ -64,7 +52,6 @@ namespace UnityEngine
 
     public EmissionModule emission => new EmissionModule { system = this };
     public bool isPlaying { get { Begin(); return playing; } }
-    public bool isStopped => !isPlaying && count == 0;
     public int particleCount => count;
     public bool IsAlive() => isPlaying || count > 0;
 
@@ -89,12 +76,6 @@ namespace UnityEngine
       playing = false;
     }
 
-    public void Clear()
-    {
-      count = 0;
-      lastEmit = float.NegativeInfinity;
-    }
-
     public void FrameUpdate()
     {
       Begin();
@@ -117,26 +98,15 @@ namespace UnityEngine
     public bool enabled = true;
     public Material sharedMaterial;
     public Material material { get => sharedMaterial; set => sharedMaterial = value; }
-    public Material[] materials { get => new[] { sharedMaterial }; set => sharedMaterial = value.Length > 0 ? value[0] : null; }
   }
 
   public class MeshRenderer : Renderer { }
 
-  public class SkinnedMeshRenderer : Renderer { }
-
   public class Material : Object
   {
     public Color color = Color.white;
-    public Texture mainTexture;
 
     public Material(string name) { this.name = name; }
-
-    public Material(Material source)
-    {
-      name = source.name;
-      color = source.color;
-      mainTexture = source.mainTexture;
-    }
   }
 
   public class Texture : Object
@@ -156,11 +126,9 @@ namespace UnityEngine
   public class Sprite : Object
   {
     public Texture2D texture;
-    public Rect rect;
-    public Vector2 pivot;
 
     public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot) =>
-      new Sprite { texture = texture, rect = rect, pivot = pivot, name = texture != null ? texture.name : null };
+      new Sprite { texture = texture, name = texture != null ? texture.name : null };
   }
 
   public class Font : Object
@@ -168,7 +136,6 @@ namespace UnityEngine
     /// <summary>Every character requested so far, each once, in request order.</summary>
     public string requestedCharacters = "";
 
-    public Font() { }
     public Font(string name) { this.name = name; }
 
     public void RequestCharactersInTexture(string characters, int size = 0)

@@ -10,7 +10,6 @@ namespace UnityEngine
   public interface IFrameUpdate { void FrameUpdate(); }
 
   public enum SendMessageOptions { RequireReceiver, DontRequireReceiver }
-  public enum Space { World, Self }
 
   public class Object
   {
@@ -20,7 +19,6 @@ namespace UnityEngine
     [NonSerialized] internal bool destroyed;
     [NonSerialized] string objName;
     public virtual string name { get => objName; set => objName = value; }
-    public int GetInstanceID() => id;
     public override string ToString() => $"{name} ({GetType().FullName})";
     public override bool Equals(object o) => o is Object other ? this == other : o == null && !this;
     public override int GetHashCode() => id;
@@ -31,8 +29,6 @@ namespace UnityEngine
     public static implicit operator bool(Object o) => !IsNull(o);
 
     public static void Destroy(Object obj) => Host.DestroyLater(obj, 0f);
-    public static void Destroy(Object obj, float t) => Host.DestroyLater(obj, t);
-    public static void DestroyImmediate(Object obj) => Host.DestroyNow(obj, true);
     public static void DontDestroyOnLoad(Object obj)
     {
       GameObject go = obj as GameObject ?? (obj as Component)?.gameObject;
@@ -48,15 +44,6 @@ namespace UnityEngine
       Host.Refresh(copy);
       return copy;
     }
-    public static T Instantiate<T>(T original, Transform parent, bool worldPositionStays = false) where T : Object
-    {
-      T copy = (T)Host.Clone(original, true);
-      Transform t = copy is GameObject g ? g.transform : (copy as Component)?.transform;
-      if (t != null) t.SetParent(parent, worldPositionStays);
-      Host.Refresh(copy);
-      return copy;
-    }
-    public static Object Instantiate(Object original, Vector3 position, Quaternion rotation) => Instantiate<Object>(original, position, rotation);
 
     public static Object FindObjectOfType(Type type) { Object[] all = FindObjectsOfType(type); return all.Length > 0 ? all[0] : null; }
     public static T FindObjectOfType<T>() where T : Object => (T)FindObjectOfType(typeof(T));
@@ -69,7 +56,6 @@ namespace UnityEngine
     [NonSerialized] internal readonly List<Component> comps = new List<Component>();
     [NonSerialized] internal bool self = true, prefab, keep;
     public int layer;
-    public string tag = "Untagged";
     public Transform transform { get; }
 
     public GameObject() : this("New Game Object") { }
@@ -79,10 +65,6 @@ namespace UnityEngine
       Host.objects.Add(this);
       transform = new Transform();
       Attach(transform);
-    }
-    public GameObject(string name, params Type[] components) : this(name)
-    {
-      foreach (Type t in components) AddComponent(t);
     }
     internal void Attach(Component c) { c.go = this; comps.Add(c); Host.comps.Add(c); }
 
@@ -95,14 +77,12 @@ namespace UnityEngine
       self = value;
       Host.Refresh(this);
     }
-    public bool CompareTag(string t) => tag == t;
 
     public T AddComponent<T>() where T : Component => (T)AddComponent(typeof(T));
     public Component AddComponent(Type type)
     {
       foreach (RequireComponent r in type.GetCustomAttributes(typeof(RequireComponent), true))
-        foreach (Type req in new[] { r.m_Type0, r.m_Type1 })
-          if (req != null && GetComponent(req) == null) AddComponent(req);
+        if (GetComponent(r.m_Type0) == null) AddComponent(r.m_Type0);
       Component c = (Component)Activator.CreateInstance(type, true);
       Attach(c);
       Host.RefreshComp(c);
@@ -139,7 +119,6 @@ namespace UnityEngine
       return default;
     }
 
-    public void SendMessage(string methodName) => Send(methodName, null, false, SendMessageOptions.RequireReceiver);
     public void SendMessage(string methodName, SendMessageOptions options) => Send(methodName, null, false, options);
     public void SendMessage(string methodName, object value, SendMessageOptions options = SendMessageOptions.RequireReceiver) =>
       Send(methodName, value, true, options);
@@ -164,18 +143,9 @@ namespace UnityEngine
     public GameObject gameObject => go;
     public Transform transform => go.transform;
     public override string name { get => go.name; set => go.name = value; }
-    public string tag { get => go.tag; set => go.tag = value; }
-    public bool CompareTag(string t) => go.tag == t;
     public Component GetComponent(Type type) => go.GetComponent(type);
     public T GetComponent<T>() => go.GetComponent<T>();
-    public T[] GetComponents<T>() => go.GetComponents<T>();
     public T GetComponentInChildren<T>(bool includeInactive = false) => go.GetComponentInChildren<T>(includeInactive);
-    public T[] GetComponentsInChildren<T>(bool includeInactive = false) => go.GetComponentsInChildren<T>(includeInactive);
-    public T GetComponentInParent<T>() => go.GetComponentInParent<T>();
-    public void SendMessage(string methodName) => go.SendMessage(methodName);
-    public void SendMessage(string methodName, SendMessageOptions options) => go.SendMessage(methodName, options);
-    public void SendMessage(string methodName, object value, SendMessageOptions options = SendMessageOptions.RequireReceiver) =>
-      go.SendMessage(methodName, value, options);
   }
 
   public class Behaviour : Component
@@ -194,9 +164,6 @@ namespace UnityEngine
     public bool useGUILayout = true;
     public static void print(object message) => Debug.Log(message);
     public Coroutine StartCoroutine(IEnumerator routine) => Host.StartCoroutine(this, routine);
-    public void StopCoroutine(Coroutine routine) { if (routine != null) routine.done = true; }
-    public void StopCoroutine(IEnumerator routine) => Host.coroutines.ForEach(c => { if (c.routine == routine) c.done = true; });
-    public void StopAllCoroutines() => Host.coroutines.ForEach(c => { if (c.owner == this) c.done = true; });
   }
 
   public sealed class Transform : Component, IEnumerable
@@ -229,17 +196,7 @@ namespace UnityEngine
     internal void AttachTo(Transform p) { parentT = p; p.children.Add(this); }
 
     public Transform root => parentT == null ? this : parentT.root;
-    public int childCount => children.Count;
-    public Transform GetChild(int index) => children[index];
     public IEnumerator GetEnumerator() => children.ToArray().GetEnumerator();
-    public Transform Find(string n)
-    {
-      Transform t = this;
-      foreach (string part in n.Split('/'))
-        if ((t = t?.children.Find(c => c.name == part)) == null) return null;
-      return t;
-    }
-    public bool IsChildOf(Transform p) => this == p || (parentT != null && parentT.IsChildOf(p));
 
     public Matrix4x4 localToWorldMatrix =>
       parentT == null ? Matrix4x4.TRS(localPosition, localRotation, localScale) : parentT.localToWorldMatrix * Matrix4x4.TRS(localPosition, localRotation, localScale);
@@ -255,26 +212,10 @@ namespace UnityEngine
       set => localRotation = parentT == null ? value : Quaternion.Inverse(parentT.rotation) * value;
     }
     public Vector3 eulerAngles { get => rotation.eulerAngles; set => rotation = Quaternion.Euler(value); }
-    public Vector3 localEulerAngles { get => localRotation.eulerAngles; set => localRotation = Quaternion.Euler(value); }
     public Vector3 lossyScale => parentT == null ? localScale : Vector3.Scale(parentT.lossyScale, localScale);
-    public Vector3 forward => rotation * Vector3.forward;
-    public Vector3 right => rotation * Vector3.right;
-    public Vector3 up => rotation * Vector3.up;
 
-    public void Translate(Vector3 v) => localPosition += localRotation * v;
-    public void Rotate(Vector3 eulers) => Rotate(eulers, Space.Self);
-    public void Rotate(float x, float y, float z) => Rotate(new Vector3(x, y, z), Space.Self);
-    public void Rotate(Vector3 eulers, Space relativeTo)
-    {
-      if (relativeTo == Space.Self) localRotation = localRotation * Quaternion.Euler(eulers);
-      else rotation = Quaternion.Euler(eulers) * rotation;
-    }
-    public void LookAt(Transform target) => LookAt(target.position);
+    public void Rotate(Vector3 eulers) => localRotation = localRotation * Quaternion.Euler(eulers);
     public void LookAt(Vector3 worldPosition) => rotation = Quaternion.LookRotation(worldPosition - position);
-    public Vector3 TransformPoint(Vector3 p) => localToWorldMatrix.MultiplyPoint3x4(p);
-    public Vector3 InverseTransformPoint(Vector3 p) => worldToLocalMatrix.MultiplyPoint3x4(p);
-    public Vector3 TransformDirection(Vector3 d) => rotation * d;
-    public Vector3 InverseTransformDirection(Vector3 d) => Quaternion.Inverse(rotation) * d;
   }
 
   public class YieldInstruction { }
@@ -282,14 +223,6 @@ namespace UnityEngine
   {
     internal float seconds;
     public WaitForSeconds(float seconds) { this.seconds = seconds; }
-  }
-  public sealed class WaitForEndOfFrame : YieldInstruction { }
-  public abstract class CustomYieldInstruction : IEnumerator
-  {
-    public abstract bool keepWaiting { get; }
-    public object Current => null;
-    public bool MoveNext() => keepWaiting;
-    public void Reset() { }
   }
   public sealed class Coroutine : YieldInstruction
   {
@@ -303,9 +236,8 @@ namespace UnityEngine
   [AttributeUsage(AttributeTargets.Class, AllowMultiple = true)]
   public sealed class RequireComponent : Attribute
   {
-    public Type m_Type0, m_Type1;
+    public Type m_Type0;
     public RequireComponent(Type requiredComponent) { m_Type0 = requiredComponent; }
-    public RequireComponent(Type requiredComponent, Type requiredComponent2) { m_Type0 = requiredComponent; m_Type1 = requiredComponent2; }
   }
   [AttributeUsage(AttributeTargets.Field)] public sealed class HideInInspector : Attribute { }
   [AttributeUsage(AttributeTargets.Field)] public sealed class SerializeField : Attribute { }

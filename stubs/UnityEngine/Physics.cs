@@ -23,9 +23,6 @@ namespace UnityEngine
       }
     }
 
-    public int pixelWidth => Screen.width;
-    public int pixelHeight => Screen.height;
-
     float Focal => Screen.height * 0.5f / Mathf.Tan(fieldOfView * 0.5f * Mathf.Deg2Rad);
 
     /// <summary>Screen pixels (y up) and the depth below the camera.</summary>
@@ -59,29 +56,14 @@ namespace UnityEngine
   public struct RaycastHit
   {
     public Collider collider;
-    public Vector3 point;
     public float distance;
-    public Transform transform => collider != null ? collider.transform : null;
   }
 
   public struct LayerMask
   {
     static readonly string[] names = { "Default", null, null, null, null, null, null, null, "dirt", "item_reciever", "litter", "dog" };
 
-    public int value;
-    public static implicit operator int(LayerMask m) => m.value;
-    public static implicit operator LayerMask(int v) => new LayerMask { value = v };
-
     public static int NameToLayer(string name) => name == null ? -1 : Array.IndexOf(names, name);
-    public static string LayerToName(int layer) => layer >= 0 && layer < names.Length ? names[layer] ?? "" : "";
-
-    public static int GetMask(params string[] layerNames)
-    {
-      int mask = 0;
-      foreach (string n in layerNames)
-        if (NameToLayer(n) >= 0) mask |= 1 << NameToLayer(n);
-      return mask;
-    }
   }
 
   public class Collider : Component
@@ -113,7 +95,7 @@ namespace UnityEngine
         if (tmin > tmax) return false;
       }
       if (o[0] >= lo[0] && o[0] <= hi[0] && o[1] >= lo[1] && o[1] <= hi[1] && o[2] >= lo[2] && o[2] <= hi[2]) return false;
-      hitInfo = new RaycastHit { collider = this, point = ray.GetPoint(tmin), distance = tmin };
+      hitInfo = new RaycastHit { collider = this, distance = tmin };
       return true;
     }
   }
@@ -136,11 +118,6 @@ namespace UnityEngine
 
   public static class Physics
   {
-    public const int DefaultRaycastLayers = -5;
-
-    public static bool Raycast(Ray ray, out RaycastHit hitInfo) => Raycast(ray, out hitInfo, float.PositiveInfinity, DefaultRaycastLayers);
-    public static bool Raycast(Ray ray, out RaycastHit hitInfo, float maxDistance) => Raycast(ray, out hitInfo, maxDistance, DefaultRaycastLayers);
-
     /// <summary>Nearest hit among the enabled BoxColliders of active scene objects whose layer is in the mask.</summary>
     public static bool Raycast(Ray ray, out RaycastHit hitInfo, float maxDistance, int layerMask)
     {

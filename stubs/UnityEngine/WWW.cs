@@ -1,11 +1,10 @@
 // Stand-in for the engine's old web module (WWW, WWWForm): a real HTTP request with System.Net.Http in the
-// background (a form is POSTed as application/x-www-form-urlencoded); isDone, error and text are filled when it
-// ends; failures are kept in error, never thrown.
+// background (a form is POSTed as application/x-www-form-urlencoded); the answer is not kept, and failures are
+// never thrown.
 using System;
 using System.Collections.Generic;
 using System.Net.Http;
 using System.Text;
-using System.Threading;
 using System.Threading.Tasks;
 
 namespace UnityEngine
@@ -15,7 +14,6 @@ namespace UnityEngine
     readonly List<KeyValuePair<string, string>> fields = new List<KeyValuePair<string, string>>();
 
     public void AddField(string fieldName, string value) { fields.Add(new KeyValuePair<string, string>(fieldName, value ?? "")); }
-    public void AddField(string fieldName, int i) { AddField(fieldName, i.ToString()); }
 
     public byte[] data
     {
@@ -27,22 +25,12 @@ namespace UnityEngine
     }
   }
 
-  public class WWW : IDisposable
+  public class WWW
   {
     static readonly HttpClient client = new HttpClient { Timeout = TimeSpan.FromSeconds(30) };
-    readonly CancellationTokenSource cancel = new CancellationTokenSource();
-    volatile bool done;
-
-    public string url { get; }
-    public bool isDone => done;
-    public string error { get; private set; }
-    public string text { get; private set; } = "";
-
-    public WWW(string url) : this(url, null) { }
 
     public WWW(string url, WWWForm form)
     {
-      this.url = url;
       Task.Run(async () =>
       {
         try
@@ -53,17 +41,10 @@ namespace UnityEngine
             request.Content = new ByteArrayContent(form.data);
             request.Content.Headers.ContentType = new System.Net.Http.Headers.MediaTypeHeaderValue("application/x-www-form-urlencoded");
           }
-          using (HttpResponseMessage response = await client.SendAsync(request, cancel.Token))
-          {
-            text = await response.Content.ReadAsStringAsync();
-            if (!response.IsSuccessStatusCode) error = (int)response.StatusCode + " " + response.ReasonPhrase;
-          }
+          using (HttpResponseMessage response = await client.SendAsync(request)) { }
         }
-        catch (Exception e) { error = e.Message; }
-        finally { done = true; }
+        catch (Exception) { }
       });
     }
-
-    public void Dispose() { cancel.Cancel(); }
   }
 }
