@@ -7,6 +7,13 @@ using UnityEngine;
 public class BoxDirt : MonoBehaviour
 {
   private float amount = 1f; //dirt left: 1 full, 0 clean
+  private Renderer rend; //faded by the dirt left (optional)
+
+
+  private void Awake()
+  {
+    rend = GetComponent<Renderer>();
+  }
 
 
   //shown again in a dirty box: full dirt
@@ -32,7 +39,6 @@ public class BoxDirt : MonoBehaviour
   private void SetAmount(float _amount)
   {
     amount = _amount;
-    Renderer rend = GetComponent<Renderer>();
     if (rend != null) { Color c = rend.material.color; c.a = Mathf.Clamp01(amount); rend.material.color = c; }
   }
 }
