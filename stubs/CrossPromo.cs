@@ -1,6 +1,7 @@
 // Stand-in for the cross-promotion overlay library (namespace CrossPromo): Init keeps the options;
 // SetState(full) asks the game for focus through requestFocusCallback (the overlay "shows" when the
-// game calls back), SetState(standard) gives it back through releaseFocusCallback. Draws nothing.
+// game calls back), SetState(standard) gives it back through releaseFocusCallback. While full, its page
+// covers the screen with a close button that sets it back to standard.
 namespace CrossPromo
 {
   public enum PlatformID { google }
@@ -36,6 +37,7 @@ namespace CrossPromo
     {
       options = _options;
       state = State.standard;
+      new UnityEngine.GameObject("CrossPromo").AddComponent<Overlay>();
       UnityEngine.Debug.Log("CrossPromo: Init " + options.id + " " + options.language);
     }
 
@@ -59,6 +61,17 @@ namespace CrossPromo
     private static void OnFocus()
     {
       UnityEngine.Debug.Log("CrossPromo: full");
+    }
+
+    /// <summary>The overlay's full-screen page.</summary>
+    private class Overlay : UnityEngine.MonoBehaviour
+    {
+      void OnGUI()
+      {
+        if (state != State.full) return;
+        UnityEngine.GUI.Box(new UnityEngine.Rect(0, 0, UnityEngine.Screen.width, UnityEngine.Screen.height), options.textTitleBanner);
+        if (UnityEngine.GUI.Button(new UnityEngine.Rect(UnityEngine.Screen.width - 190, 10, 180, 60), "Close")) SetState(State.standard);
+      }
     }
   }
 }

@@ -130,11 +130,6 @@ public class HUD : MonoBehaviour
 				DrawPopup(p);
 		}
 		
-		// the cross-promotion stand-in draws nothing, so its full screen state is closed here;
-		// FocusManager is locked meanwhile, so this acts at once
-		if(locked && GUI.Button(rects[(int)HudAction.close], LocaManager.GetString("BUTTON_CLOSE"), styleButton))
-			CrossPromoWrapper.Show(false);
-		
 		GUI.depth = (int)DrawDepth.def;
 		GuiScaling.SetScaling(false);
 	}
