@@ -37,13 +37,16 @@ public class DayTests
     Assert.False(Box(0).todoMarker.activeSelf);
     Gui(712, 544);
     Give(zebra, 2, "litter");
+    Give(zebra, 3, "straw_bed");
+    ParkManager.EnterBox(Box(0));    // clocked out in another house: the zebra's bed still gives its bonus
+    Host.Run(2f);
     Zoo.Log();
     Gui(100, 410);
     Assert.Contains("SAVE!!!", Zoo.Log());
     Assert.Contains("\"All animals are cared for. Time to go home!\"", Host.Dump());
-    Assert.Equal(1, stripes.days);    // the night: 0.5 + 0.1 food - 0.2, 0.6 + 0.3 care - 0.2
+    Assert.Equal(1, stripes.days);    // the night: 0.5 + 0.1 food - 0.2, 0.6 + 0.3 care - 0.2 + 0.1 bed
     Assert.Equal(0.4f, stripes.weight, 4);
-    Assert.Equal(0.7f, stripes.wellness, 4);
+    Assert.Equal(0.8f, stripes.wellness, 4);
     Assert.Equal(0, zebra.equipments[0].charge);
     Assert.False(zebra.todoMarker.activeSelf);
     Assert.DoesNotContain("ShowIntertitial", Zoo.Log());
@@ -54,6 +57,14 @@ public class DayTests
     Assert.Contains("AdmobWrapper: ShowIntertitial()", Zoo.Log());
     Assert.False(DayManager.ReadyToFinish());
     Assert.DoesNotContain("\"Clock out\"", Host.Dump());
+    Give(zebra, 0, "food");
+    Give(zebra, 1, "water");
+    Give(zebra, 2, "litter");
+    HUD.ShowPopup(PopupType.levelup);
+    DayManager.FinishDay();
+    Zoo.Log();
+    Host.Pause(true);    // the clock-out's popup waits behind another: the save before the night stays
+    Assert.DoesNotContain("SAVE!!!", Zoo.Log());
   }
 
   [Fact]

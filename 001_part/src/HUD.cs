@@ -215,6 +215,9 @@ public class HUD : MonoBehaviour
 			ParkManager.ShowRequest();
 			break;
 		case HudAction.clockout:
+			// the night's bonuses go to equipment that is active: every house shown again first
+			ParkManager.OnLeaveBox();
+			CamControl.SetStartPosition();
 			DayManager.FinishDay();
 			break;
 		case HudAction.shop:
@@ -540,7 +543,7 @@ public class HUD : MonoBehaviour
 	
 	public static bool IsPopupActive(PopupType _type)
 	{
-		return instance.actPopup != null && instance.actPopup.type == _type;
+		return (instance.actPopup != null && instance.actPopup.type == _type) || instance.queue.Contains(_type);
 	}
 	
 	public static bool IsStoreVisible()
