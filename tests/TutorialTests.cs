@@ -80,6 +80,11 @@ public class TutorialTests
     Step(8, "TUT_REQUEST");
     Ok();
     Button(340);
+    Zoo.Log();
+    Zoo.TapGui(312, 544);    // refused: deny
+    Host.Run(1.5f);
+    Assert.DoesNotContain("adoptionDenied", Zoo.Log());
+    Assert.True(ParkManager.IsRequestActive());
     Ok();    // accept: Stripes is adopted
     Assert.Null(zebra.animal);
     Step(9, "TUT_SWEEP");

@@ -341,7 +341,8 @@ public class HUD : MonoBehaviour
 	void OnPopupButton(bool _ok)
 	{
 		PopupInfo p = actPopup;
-		if(p == null)
+		// a deny the tutorial's step does not allow is refused, the popup stays
+		if(p == null || (!_ok && !Tutorial.IsAllowedAction(ActionType.adoptionDenied)))
 			return;
 		p.pos.SetOnOff(false);
 		actPopup = null;
