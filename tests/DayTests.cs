@@ -111,7 +111,9 @@ public class DayTests
     Assert.Contains("\"" + ParkManager.requestedText + "\"", screen);
     Assert.Contains(asked.animal.animalName, ParkManager.requestedText);
     Assert.Contains("[" + AnimalData.instance.adoptionPics[ParkManager.requestPic].iconN.name + "]", screen);
+    Host.Run(20f);    // the animal idles at its ready place past idleCounterMax
     Gui(712, 544);
+    Assert.DoesNotContain("[inventory_bg]", Host.Dump());    // the emptied box shows the spade alone
     Assert.Null(asked.animal);
     Assert.Equal(asked.animalType == AnimalType.zebra ? 100 : 150, Store.IngameStore.GetCoins());
     Assert.False(asked.cleaned);

@@ -159,7 +159,7 @@ public class ScreenTests
 
     AnimalBox box = ParkManager.instance.houses[1].boxes[0];
     Zoo.Tap(box.transform.position);
-    Host.Run(2f);
+    Host.Run(4f);
     Zoo.Tap(box.animal.transform.position + Vector3.up);
     Assert.Matches("Label \\(452, 2\\d\\d, 120, 60\\) \"1\" bg\\[star\\]", Host.Dump());
     Host.Run(1.1f);

@@ -2,9 +2,10 @@ using UnityEngine;
 using System.Reflection;
 
 /// <summary>
-/// Decides who handles a touch. Requests of a frame are collected; at the start of the next frame
-/// (this component is created first, so its Update runs first) the highest one is granted and its
-/// object gets OnGetFocus. While focus is held or the manager is locked, requests are dropped.
+/// Decides who handles a touch. Requests of a frame are collected up to the start of the next frame
+/// (this component is created first, so its Update runs first); after every script's Update of that
+/// frame the highest one is granted and its object gets OnGetFocus. While focus is held or the
+/// manager is locked, requests are dropped.
 /// </summary>
 public class FocusManager : MonoBehaviour
 {
@@ -13,6 +14,9 @@ public class FocusManager : MonoBehaviour
 
   static object holder;
   static FocusPriority holderPriority = FocusPriority.none;
+
+  static object grantObj;
+  static FocusPriority grantPriority;
 
   static bool locked;
 
@@ -27,10 +31,18 @@ public class FocusManager : MonoBehaviour
 
   void Update()
   {
-    if (!locked && holder == null && requestObj != null)
+    grantObj = requestObj;
+    grantPriority = requestPriority;
+    requestObj = null;
+    requestPriority = FocusPriority.none;
+  }
+
+  void LateUpdate()
+  {
+    if (!locked && holder == null && grantObj != null)
     {
-      holder = requestObj;
-      holderPriority = requestPriority;
+      holder = grantObj;
+      holderPriority = grantPriority;
 
       if (holder is GameObject)
         ((GameObject)holder).SendMessage("OnGetFocus", SendMessageOptions.DontRequireReceiver);
@@ -43,8 +55,7 @@ public class FocusManager : MonoBehaviour
           m.Invoke(holder, null);
       }
     }
-    requestObj = null;
-    requestPriority = FocusPriority.none;
+    grantObj = null;
   }
 
   /// The first of the highest requests in a frame wins.

@@ -1,7 +1,7 @@
 // Stand-in for the engine's player loop and scene management: the registry of objects and components, the
-// lifecycle (Awake, OnEnable, Start, FixedUpdate, Update, coroutines, OnGUI, OnDisable, OnDestroy), messages found
-// by name through reflection, Instantiate's copy of a hierarchy, scenes the host registers, and the host's own API
-// (frames, injected touches, the screen dump) that the example and the tests drive.
+// lifecycle (Awake, OnEnable, Start, FixedUpdate, Update, coroutines, LateUpdate, OnGUI, OnDisable, OnDestroy),
+// messages found by name through reflection, Instantiate's copy of a hierarchy, scenes the host registers, and the
+// host's own API (frames, injected touches, the screen dump) that the example and the tests drive.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -50,6 +50,8 @@ namespace UnityEngine
       foreach (Coroutine co in coroutines.ToArray())
         if (!co.done && Ready(co)) Advance(co);
       coroutines.RemoveAll(co => co.done);
+      foreach (Component c in all)
+        if (c.on && c.started && !c.destroyed) Send(c, "LateUpdate");
       foreach (Component c in comps.ToArray())
         if (c is IFrameUpdate f && c.on)
           try { f.FrameUpdate(); } catch (Exception e) { Debug.LogException(e); }
