@@ -152,7 +152,7 @@ public static partial class ZooScene
     box.trashBucket = Equipment("TrashBucket", t, BoxEquipmentType.trash, 5.2f, 0, 0);
     box.dirt = new BoxDirt[] { Dirt("Dirt1", t, -1.5f, 1f), Dirt("Dirt2", t, 1.5f, -1f) };
     box.litterPiles = new LitterPile[] { Pile("Pile1", t, -1f, 2.2f), Pile("Pile2", t, 1.5f, 2.2f) };
-    box.clipboard = Obj("Clipboard", t, -5.2f, 0, -2f);    // in the box view below the HUD's left buttons
+    box.clipboard = Obj("Clipboard", t, -5.2f, 1f, -2f);    // in the box view below the HUD's left buttons, above the box and a neighbour's trough
     Collider(box.clipboard, 1f, 0.5f, 1.2f);
     WaterHose hose = Add<WaterHose>(Obj("WaterHose", t, 0, 3, -3.5f));
     hose.objPosInActive = Obj("HoseHidden", t, 0, 3, -9);

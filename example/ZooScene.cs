@@ -204,7 +204,7 @@ public static partial class ZooScene
     shadow.transformDogBack = Obj("DogBack", shadow.transformDog, 0, 0, -1).transform;
 
     Snowglobe globe = Add<Snowglobe>(Obj("Snowglobe", null, 0, 25, 0));
-    Particles(globe.gameObject, true);
+    Particles(globe.gameObject, true).playOnAwake = true;    // a scene's particle system plays on awake
     globe.minShakeDiff = 3f;
     globe.maxShakeDiff = 30f;
     globe.minEmissionRate = 5f;

@@ -88,7 +88,9 @@ public class ScreenTests
     ParticleSystem snow = Object.FindObjectOfType<Snowglobe>().GetComponent<ParticleSystem>();
     Assert.Contains("Flurry: logEvent SnowGlobe", Zoo.Log());
     Assert.Equal(20f, Rate(snow));
-    Host.Run(9.5f);
+    Host.Run(3f);
+    Assert.True(snow.isPlaying && snow.particleCount > 0);
+    Host.Run(6.5f);
     Assert.InRange(Rate(snow), 9f, 11f);
     Host.Run(5.5f);
     Assert.Equal(0f, Rate(snow));

@@ -95,6 +95,13 @@ public class TouchTests
     Host.Run(2.5f);
     Assert.Equal(CamState.box, CamControl.state);
     Assert.Equal(el.camPosition.transform.position, CamControl.instance.transform.position);
+    ParkManager.AddAnimal(new AnimalInfo { animalType = AnimalType.elephant, name = "Otto", health = 1f, affliction = -1 }, true);
+    Swipe(-200);
+    Zoo.Tap(ParkManager.actAnimalBox.clipboard.transform.position);    // the second box's, beside the first's trough
+    Host.Run(0.5f);
+    Assert.Contains("\"Otto\"", Host.Dump());
+    Host.Tap(712, 224);
+    Host.Run(1f);
 
     // in the overview the animals walk between their box positions
     Zoo.TapGui(100, 200);
