@@ -52,6 +52,11 @@ public class StartTests
     Assert.Contains("GetFallbackLanguage(de): en", log);
     Assert.Contains("SetLocale: en (requested locale was: de-at)", log);
     Assert.Equal("en", LocaManager.activeLocale);
+    foreach (string none in new[] { "", "-at" })    // no language: English
+    {
+      LocaManager.SetLocale(none);
+      Assert.Contains("SetLocale: en (requested locale was: " + none + ")", Zoo.Log());
+    }
 
     Assert.Equal("std", LocaManager.GetString("FONT"));
     Assert.Equal("Day", LocaManager.GetString("Default.LABEL_DAY"));

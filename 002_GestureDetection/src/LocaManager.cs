@@ -121,11 +121,12 @@ public class LocaManager : MonoBehaviour
 	
 	private static string GetFallbackLanguage(string _language)
 	{
-		// "en" ends the chain, so a missing English file stops the loop with nothing loaded.
-		if(string.IsNullOrEmpty(_language) || string.Equals(_language, "en")) return null;
+		// "en" ends the chain, so a missing English file stops the loop with nothing loaded; an
+		// empty request or language falls back to "en".
+		if(_language == null || string.Equals(_language, "en")) return null;
 		int i = _language.IndexOf('-');
 		string lang = string.Empty;
-		if(i < 0)
+		if(i <= 0)
 		{
 			lang = "en";
 		}
