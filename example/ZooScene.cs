@@ -141,7 +141,7 @@ public static partial class ZooScene
 
     Game game = Add<Game>(Obj("Game", root.transform));
     Add<AudioSource>(game.gameObject);
-    game.sounds = new AudioClip[] { Clip("btnStd"), Clip("btnTab"), Clip("btnClipboard"), Clip("collectAchievement"), Clip("popup"), Clip("coins") };
+    game.sounds = new AudioClip[] { Clip("btnStd"), Clip("btnTab"), Clip("btnClipboard"), Clip("collectAchievement") };
     game.particleEffects = new GameObject[] { ParticleEffect("Hearts"), ParticleEffect("Stars") };
     game.flyingMoney = money;
     game.crossPromo = crossPromo;

@@ -53,11 +53,6 @@ namespace CrossPromo
       else options.releaseFocusCallback();
     }
 
-    public static State GetState()
-    {
-      return state;
-    }
-
     private static void OnFocus()
     {
       UnityEngine.Debug.Log("CrossPromo: full");

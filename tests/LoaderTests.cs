@@ -11,9 +11,9 @@ public class LoaderTests
     Screen.width = 1280;
     Screen.height = 800;
     Host.LoadScene(0);
-    Assert.Equal(1, QualitySettings.GetQualityLevel());
     Host.Run(1f);
     string log = Zoo.Log();
+    Assert.Contains("QualitySettings.SetQualityLevel(1) medium", log);
     Assert.Contains("QualitySetter: SetQualityLevel(medium)", log);
     Assert.Contains("QualitySetter: LoadLevel(1)", log);
     Assert.NotNull(Object.FindObjectOfType<ParkManager>());

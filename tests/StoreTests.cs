@@ -178,13 +178,13 @@ public class StoreTests
     Zoo.Start();
     Assert.Contains("CrossPromo: Init zoo-free en", Zoo.Log());    // the first Google config that isn't the full version's
     Hud(270);
-    Assert.Equal(CrossPromo.State.full, CrossPromo.CrossPromo.GetState());
+    Assert.Contains("CrossPromo: full", Zoo.Log());
     Assert.DoesNotContain("\"Shop\"", Host.Dump());
     TapHippoBox();
     Hud(130);
     Assert.False(HUD.IsStoreVisible());    // neither the box nor the HUD get the touches
     Hud(40);
-    Assert.Equal(CrossPromo.State.standard, CrossPromo.CrossPromo.GetState());
+    Assert.DoesNotContain("\"Close\"", Host.Dump());
     Assert.Contains("\"Shop\"", Host.Dump());
     TapHippoBox();
     Assert.True(HUD.IsStoreVisible());

@@ -53,9 +53,9 @@ public class TouchTests
     Zoo.Log();
 
     Zoo.Tap(zebra.transform.position);
-    Assert.True(zebra.GetComponent<Animator>().GetCurrentAnimatorStateInfo(0).IsName("touch"));
     Assert.Contains("Action: tapAnimal", Zoo.Log());
     Host.Run(1.5f);
+    Assert.NotNull(GameObject.Find("Hearts(Clone)"));    // the touch state's end: happy, with hearts
 
     Vector2 p = Zoo.Screen(zebra.transform.position);
     Host.Drag(1.2f, p - new Vector2(40, 0), p + new Vector2(40, 0), p);

@@ -44,7 +44,7 @@ public enum PopupType
 
 public enum SoundType
 {
-  btnStd, btnTab, btnClipboard, collectAchievement, popup, coins
+  btnStd, btnTab, btnClipboard, collectAchievement
 }
 
 /// Camera states; park is the overview of all houses.
@@ -56,7 +56,7 @@ public enum CamState
 public enum TutorialTarget
 {
   none, box, tabFood, clipboard,
-  btnBack, btnShop, btnAchievements, btnClockout, btnMap, btnDelivery, btnRequest
+  btnClockout, btnDelivery, btnRequest
 }
 
 public enum TutorialAction

@@ -564,11 +564,7 @@ public class HUD : MonoBehaviour
 	{
 		switch(_target)
 		{
-		case TutorialTarget.btnBack:			return instance.rects[(int)HudAction.back].center;
-		case TutorialTarget.btnShop:			return instance.rects[(int)HudAction.shop].center;
-		case TutorialTarget.btnAchievements:	return instance.rects[(int)HudAction.achievements].center;
 		case TutorialTarget.btnClockout:		return instance.rects[(int)HudAction.clockout].center;
-		case TutorialTarget.btnMap:				return instance.rects[(int)HudAction.map].center;
 		case TutorialTarget.btnDelivery:		return instance.rects[(int)HudAction.delivery].center;
 		case TutorialTarget.btnRequest:			return instance.rects[(int)HudAction.request].center;
 		}

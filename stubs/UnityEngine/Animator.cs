@@ -26,11 +26,7 @@ namespace UnityEngine
     public List<AnimationEvent> events = new List<AnimationEvent>();
   }
 
-  public struct AnimatorStateInfo
-  {
-    internal string name;
-    public bool IsName(string stateName) => name == stateName;
-  }
+  public struct AnimatorStateInfo { }
 
   public abstract class StateMachineBehaviour : Object
   {
@@ -75,7 +71,7 @@ namespace UnityEngine
     }
 
     public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layerIndex) =>
-      new AnimatorStateInfo { name = current?.name };
+      new AnimatorStateInfo();
 
     bool Running => isActiveAndEnabled && controller != null;
 

@@ -75,7 +75,6 @@ namespace UnityEngine
   {
     internal static int level = 2;
     public static string[] names => new[] { "low", "medium", "high" };
-    public static int GetQualityLevel() => level;
     public static void SetQualityLevel(int index, bool applyExpensiveChanges = true)
     {
       level = index;

@@ -353,7 +353,7 @@ namespace UnityEngine
            && t != typeof(Object) && t != typeof(object); t = t.BaseType)
         foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
         {
-          if (f.IsNotSerialized || f.IsInitOnly || !(IsEngine(t) || f.IsPublic || f.IsDefined(typeof(SerializeField), false))) continue;
+          if (f.IsDefined(typeof(NonSerializedAttribute), false) || f.IsInitOnly || !(IsEngine(t) || f.IsPublic || f.IsDefined(typeof(SerializeField), false))) continue;
           object v = CopyValue(f.GetValue(src), map, depth, out bool ok);
           if (ok) f.SetValue(dst, v);
         }

@@ -61,7 +61,7 @@ namespace UnityEngine
 
   public struct LayerMask
   {
-    static readonly string[] names = { "Default", null, null, null, null, null, null, null, "dirt", "item_reciever", "litter", "dog" };
+    static readonly string[] names = { "Default", null, null, null, null, null, null, null, "dirt", "item_reciever", "litter" };
 
     public static int NameToLayer(string name) => name == null ? -1 : Array.IndexOf(names, name);
   }
