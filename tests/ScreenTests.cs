@@ -156,7 +156,9 @@ public class ScreenTests
     Game.AddCoins(25);
     Host.Step();
     Assert.Contains("Label (880, 58, 80, 40) \"+25\"", Host.Dump());
-    Host.Run(1f);
+    Host.Run(0.5f);
+    Assert.Contains("\"+25\"", Host.Dump());    // a second's flight, though OnGUI runs twice a frame
+    Host.Run(0.5f);
     Assert.DoesNotContain("\"+25\"", Host.Dump());
 
     AnimalBox box = ParkManager.instance.houses[1].boxes[0];
@@ -191,6 +193,10 @@ public class ScreenTests
     Assert.False(pile.GetComponent<BoxCollider>().enabled);
     Host.Run(0.3f);
     Assert.False(pile.GetComponent<Renderer>().enabled);
+    Assert.Equal(Vector3.one, pile.transform.localScale);
+    pile.Restore(true);    // the faded pile shown again stays, at full size
+    Host.Run(0.6f);
+    Assert.True(pile.GetComponent<Renderer>().enabled);
     Assert.Equal(Vector3.one, pile.transform.localScale);
 
     Zoo.TapGui(100, 130);

@@ -44,8 +44,9 @@ public class FlyingMoney : MonoBehaviour
 		for (int i = coins.Count - 1; i >= 0; i--)
 		{
 			// Progress grows by speed per second, so a coin lives about 1/speed seconds; at speed
-			// 2 that is half a second.
-			coins[i].progress += Time.deltaTime * speed;
+			// 2 that is half a second. It grows in the repaint event only, as OnGUI runs for every event.
+			if (Event.current.type == EventType.Repaint)
+				coins[i].progress += Time.deltaTime * speed;
 			if (coins[i].progress < 1)
 			{
 				GUI.BeginGroup(new Rect(posStart.x + coins[i].progress * posDiff.x, posStart.y + coins[i].progress * posDiff.y, size.x, size.y));

@@ -56,6 +56,7 @@ public class LitterPile : MonoBehaviour
 	{
 		if(_renderer)
 		{
+			fadeOut = false;
 			GetComponent<Renderer>().enabled = true;
 		}
 		else

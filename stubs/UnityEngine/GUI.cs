@@ -1,6 +1,7 @@
 // Stand-in for the engine's immediate-mode GUI module (UnityEngine.GUI, GUIStyle, GUIContent): nothing is
 // rendered; every draw of the frame is recorded with its absolute screen rect (group offsets and GUI.matrix
-// applied, pixels, y down) for the host's screen dump, and GUI.Button answers a touch that ends inside it.
+// applied, pixels, y down) for the host's screen dump, and GUI.Button answers a touch that ends inside it. Each
+// frame's OnGUI runs for a layout event, then for the repaint event, whose draws are the frame's (Event.current).
 using System;
 using System.Collections.Generic;
 using System.Globalization;
@@ -9,6 +10,14 @@ using System.Text;
 namespace UnityEngine
 {
   public enum TextAnchor { UpperLeft, MiddleCenter = 4, LowerLeft = 6, LowerRight = 8 }
+
+  public enum EventType { Layout, Repaint }
+
+  public class Event
+  {
+    public static Event current = new Event();
+    public EventType type = EventType.Repaint;
+  }
 
   [Serializable]
   public class GUIStyleState
@@ -99,6 +108,7 @@ namespace UnityEngine
     /// <summary>True when a touch ends inside the absolute rect this frame (touch y is up, GUI y down).</summary>
     static bool Clicked(Rect abs)
     {
+      if (Event.current.type != EventType.Repaint) return false;
       foreach (Touch t in Input.touches)
         if (t.phase == TouchPhase.Ended && t.position.x >= abs.xMin && t.position.x <= abs.xMax
             && Screen.height - t.position.y >= abs.yMin && Screen.height - t.position.y <= abs.yMax)

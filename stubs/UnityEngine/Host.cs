@@ -55,9 +55,13 @@ namespace UnityEngine
       foreach (Component c in comps.ToArray())
         if (c is IFrameUpdate f && c.on)
           try { f.FrameUpdate(); } catch (Exception e) { Debug.LogException(e); }
-      GUI.BeginFrame();
-      foreach (Component c in comps.ToArray())
-        if (c.on && !c.destroyed) { GUI.depth = 0; Send(c, "OnGUI"); }    // each script draws at its own depth
+      foreach (EventType pass in new[] { EventType.Layout, EventType.Repaint })    // OnGUI runs once per event
+      {
+        Event.current.type = pass;
+        GUI.BeginFrame();
+        foreach (Component c in comps.ToArray())
+          if (c.on && !c.destroyed) { GUI.depth = 0; Send(c, "OnGUI"); }    // each script draws at its own depth
+      }
       foreach (var d in destroys.ToArray())
         if (d.at <= Time.time + 1e-4f) { destroys.Remove(d); DestroyNow(d.obj, true); }
       if (pendingScene >= 0) { int n = pendingScene; pendingScene = -1; LoadScene(n); }
