@@ -76,6 +76,8 @@ public class ActionCounter : IScrollableWindow
 
   public static void Draw(float _fade)
   {
+    // A list rebuilt while shown (a collected reward, an action) gets rows of its own size.
+    if (rectsAchievement.Length != sortedAchievements.Count) OnShow(true);
     GUI.color = new Color(1f, 1f, 1f, _fade);
 
     Rect r = new Rect(instance.rectGroup);
