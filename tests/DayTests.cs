@@ -198,6 +198,15 @@ public class DayTests
     ParkManager.StartAnimalEvent();
     Assert.Equal(AnimalType.elephant, ParkManager.newAnimal.animalType);
     Assert.False(ParkManager.IsRequestActive());
+
+    ParkManager.OnAccommodationAccepted(false);    // the elephant in the clean box; the other cleaned: one free box once the truck is gone
+    Box(0).SetCleaned(true);
+    Host.Run(4f);
+    stripes.SetData(new AnimalInfo { name = "Stripes", weight = 0.5f, wellness = 0.8f, health = 1f, affliction = -1 });
+    for (int i = 0; i < 9; i++) { ParkManager.ForceRequest(AnimalType.zebra); ParkManager.OnRequestAccepted(false); }
+    ParkManager.StartAnimalEvent();    // both possible: the free box and the nine requests since the last truck weigh for a truck, 10 of 11
+    Assert.NotNull(ParkManager.newAnimal);
+    Assert.False(ParkManager.IsRequestActive());
   }
 
   [Fact]

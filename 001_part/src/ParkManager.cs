@@ -262,13 +262,13 @@ public class ParkManager : ISavedata
     else
     {
       // Weighted pick between delivery and request. The delivery share is numFreeBoxes +
-      // numTransportersSinceLastRequest, and the request share is numReadyAnimals +
-      // numRequestsSinceLastTransporter. Example: 2 free, 1 ready, 3 transporters since the last
-      // request, 0 requests gives r in 0..5. Values 2..5 pick a transporter (4 of 6).
+      // numRequestsSinceLastTransporter, and the request share is numReadyAnimals +
+      // numTransportersSinceLastRequest. Example: 2 free, 1 ready, 3 transporters since the last
+      // request, 0 requests gives r in 0..5. Values 0..1 pick a transporter (2 of 6).
       int r = Random.Range (0, numFreeBoxes + numReadyAnimals + numTransportersSinceLastRequest + numRequestsSinceLastTransporter);
       // The threshold counts the free boxes and the requests-since-transporter together as the low
-      // range; values at or above it choose a transporter.
-      if (r >= numFreeBoxes + numRequestsSinceLastTransporter)
+      // range; values below it choose a transporter.
+      if (r < numFreeBoxes + numRequestsSinceLastTransporter)
       {
         instance.StartTransporter (numFreeBoxes);
       }
