@@ -192,5 +192,12 @@ public class TutorialTests
     Tutorial.SetState(3, false);
     Restart(states);
     Assert.Equal(3, Tutorial.actState);
+
+    // a step highlighting the food names no tab: the highlight opens the food's tab
+    states[0] = new TutState { inTutorialBox = false, requiredAction = ActionType.giveFood, highlightedItem = "food", showPopup = false, inventoryTab = Inventory.ItemTab.undef };
+    Tutorial.SetState(0, false);
+    ParkManager.EnterBox(ParkManager.instance.houses[1].boxes[0]);
+    Host.Run(4f);
+    Assert.Contains("[tab_std_on]", Host.Dump());
   }
 }

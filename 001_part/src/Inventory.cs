@@ -746,12 +746,11 @@ public class Inventory : ISavedata
 	{
 		for(int i = 0; i < instance.items.Length; i++)
 		{
-			// Only the first matching id is unlocked; the method returns there without calling
-			// Reload.
+			// Only the first matching id is unlocked; Reload then shows it in the list.
 			if(instance.items[i].id.Equals(_id))
 			{
 				instance.items[i].available = true;
-				return;
+				break;
 			}
 		}
 		Reload();
@@ -782,20 +781,21 @@ public class Inventory : ISavedata
 			if(instance.items[i].id.Equals(_highlight))
 			{
 				instance.items[i].highlight = true;
-				// Every type except medical-style items opens the deco tab here; the rest open the
-				// med tab.
+				// Decos open the deco tab, food, water, litter and snacks the standard tab; the rest
+				// open the med tab.
 				switch(instance.items[i].type)
 				{
 				case ItemType.deco_food:
 				case ItemType.deco_water:
 				case ItemType.deco_sleep:
+				case ItemType.deco_std:
 					Reload(ItemTab.deco);
 					break;
 				case ItemType.water:
 				case ItemType.food:
 				case ItemType.litter:
 				case ItemType.snack:
-					Reload(ItemTab.deco);
+					Reload(ItemTab.std);
 					break;
 				default: // technical stuff
 					Reload(ItemTab.med);
