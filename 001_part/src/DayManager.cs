@@ -66,6 +66,11 @@ public class DayManager : ISavedata {
         }
         RewardedVideoPlayer.onReward += OnVideoReward;
     }
+
+    void OnDestroy()
+    {
+        RewardedVideoPlayer.onReward -= OnVideoReward;
+    }
 	
 	// Update is called once per frame
 	void Update () {

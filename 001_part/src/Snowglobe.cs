@@ -28,6 +28,7 @@ public class Snowglobe : MonoBehaviour {
 	
 	private float startEmissionCounter;
 	private float startEmissionRate;
+	private bool duplicate;
 	
 	void Awake()
 	{
@@ -35,6 +36,7 @@ public class Snowglobe : MonoBehaviour {
 		Game.EnableParticleEmission(pSystem, false);
 		
 		acc = Input.acceleration;
+		accOld = acc;
 		
 		emissionRate = 0.0f;
 		// Counter starts at duration plus fade, so full start snow lasts startEmissionDuration
@@ -42,9 +44,17 @@ public class Snowglobe : MonoBehaviour {
 		startEmissionCounter = startEmissionDuration + startEmissionFade; // start snow right from the begining
 		
 		// only one instance of the globe is allowed
+		duplicate = instanceActive;
 		if(instanceActive)
 			Destroy(gameObject);
 		instanceActive = true;
+	}
+	
+	void OnDestroy()
+	{
+		// The globe that holds the flag frees it for the globe of a scene loaded again.
+		if(!duplicate)
+			instanceActive = false;
 	}
 	
 	void FixedUpdate()
@@ -104,7 +114,8 @@ public class Snowglobe : MonoBehaviour {
 		{
 			// Rate grows with how far the shake passes the minimum, and is kept between the
 			// minimum and maximum rates.
-			emissionRate = Mathf.Clamp(emissionRate + (maxEmissionRate - minEmissionRate) * ((shakeDiff - minShakeDiff) / (maxShakeDiff - minShakeDiff)) * Time.fixedDeltaTime, minEmissionRate, maxEmissionRate);
+			// Equal minimum and maximum shakes count any shake past the minimum as a full one.
+			emissionRate = Mathf.Clamp(emissionRate + (maxEmissionRate - minEmissionRate) * (maxShakeDiff > minShakeDiff ? (shakeDiff - minShakeDiff) / (maxShakeDiff - minShakeDiff) : 1f) * Time.fixedDeltaTime, minEmissionRate, maxEmissionRate);
 			Game.SetParticleEmissionRate(pSystem, emissionRate);
 		}
 		else 
