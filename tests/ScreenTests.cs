@@ -42,7 +42,8 @@ public class ScreenTests
     });
     string url = ZooScene.debugUrl;
     ZooScene.debugUrl = "http://127.0.0.1:" + port + "/debug";
-    try { Zoo.Start(); }
+    List<bool> heard = new List<bool>();
+    try { Host.LoadScene(1); OnlineTester.AddCallback(heard.Add); Host.Run(0.5f); }    // registered before the tester's Start
     finally { ZooScene.debugUrl = url; }
     Assert.True(posts.TryTake(out string post, 5000));
     Assert.Equal("/debug project=zoo&action=reset", post);
@@ -59,8 +60,6 @@ public class ScreenTests
       if (c.type == ConditionalActiveType.offline) offline = c.objects[0];
     Assert.True(news.activeSelf);
     Assert.False(offline.activeSelf);
-    List<bool> heard = new List<bool>();
-    OnlineTester.AddCallback(heard.Add);
     Zoo.Log();
     Online(false);
     Assert.Contains("OnlineTester: now offline", Zoo.Log());

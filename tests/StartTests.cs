@@ -79,6 +79,8 @@ public class StartTests
     Assert.Same(std.fontCounter, Game.GetFont(cyr.fontCounter));
     Assert.True("Welcome to your zoo!0123456789".All(c => std.fontStd.requestedCharacters.Contains(c)));
     Assert.Equal("0123456789", std.fontCounter.requestedCharacters);
+    FontManager.SetLocaChars("ab", "none");    // no set for the FONT text: the first one
+    Assert.Same(cyr.fontBold, FontManager.GetFont(FontType.bold));
   }
 
   [Fact]

@@ -65,6 +65,9 @@ public class AdmobWrapper : MonoBehaviour
 		// In editor mode the counter still advances but no ad object is created.
 		if(editorMode) return;
 		
+		// The ad still loading, or failed, is replaced.
+		if(interstitial != null)
+			interstitial.Destroy();
 		interstitial = new GoogleMobileAds.Api.InterstitialAd(instance.key);
 		if(interstitial == null) 
 		{
@@ -148,6 +151,7 @@ public class AdmobWrapper : MonoBehaviour
 		Debug.Log("AdmobWrapper: HandleAdClosed()");
 		// Clearing the field makes ShowIntertitial request a new ad if called before the delayed
 		// reload.
+		interstitial.Destroy();
 		interstitial = null;
 		// reload only if ads are still enabled
 		if(activated && !SpecialIapHandler.adsDisabled)

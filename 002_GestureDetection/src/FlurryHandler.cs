@@ -116,6 +116,8 @@ public class FlurryHandler : MonoBehaviour
 				FlurryHandler.instance.cls_FlurryAgent.CallStatic( "onEndSession", obj_Activity );
 			}
 		}
+		// StartSession makes a new one.
+		cls_FlurryAgent.Dispose();
 	}
 
 

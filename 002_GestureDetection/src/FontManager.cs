@@ -56,7 +56,8 @@ public class FontManager : MonoBehaviour
 		{
 			Debug.LogError("FontManager Init(): fontID empty!");
 		}
-		// A missing fontID is only logged; the search below then simply finds no match.
+		// A missing fontID is only logged; the search below then finds no match and the first set
+		// is used.
 		if(instance.fontsets == null || instance.fontsets.Length < 1)
 		{
 			Debug.LogError("FontManager Init(): no fontsets!");
@@ -69,12 +70,13 @@ public class FontManager : MonoBehaviour
 		{
 			if(instance.fontsets[i].id.Equals(fontID))
 			{
-				fontStd = instance.fontsets[i].fontStd;
-				fontBold = instance.fontsets[i].fontBold;
-				fontCounter = instance.fontsets[i].fontCounter;
+				activeSet = i;
 				break;
 			}
 		}
+		fontStd = instance.fontsets[activeSet].fontStd;
+		fontBold = instance.fontsets[activeSet].fontBold;
+		fontCounter = instance.fontsets[activeSet].fontCounter;
 
 		// Pre-renders every character the loaded texts use plus digits, so glyphs are in the
 		// texture before first display.

@@ -18,12 +18,12 @@ public class OnlineTester : MonoBehaviour
 	void Awake()
 	{
 		instance = this;
+		// Created in Awake, so callbacks added before this Start are kept.
+		callbacks = new List<OnlineStateChangeDelegate>();
 	}
 
 	void Start()
 	{
-		// Created in Start, so AddCallback called before this Start hits a null list.
-		callbacks = new List<OnlineStateChangeDelegate>();
 		DontDestroyOnLoad(gameObject);
 		// The first check sets the initial state without notifying anyone.
 		CheckOnline(false);
