@@ -1,7 +1,7 @@
 using UnityEngine;
 using Xunit;
 
-/// <summary>Jobs 8 and 9: inventory and care, cleaning; then the rules under them.</summary>
+/// <summary>Inventory and care, cleaning; then the rules under them.</summary>
 public class CareTests
 {
   static AnimalBox Box(int house) { return ParkManager.instance.houses[house].boxes[0]; }

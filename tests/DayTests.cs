@@ -1,7 +1,7 @@
 using UnityEngine;
 using Xunit;
 
-/// <summary>Jobs 4 (day cycle), 5 (delivery), 6 (adoption), 3 (the day's events across runs) and the rules under them.</summary>
+/// <summary>The day cycle, delivery, adoption, the day's events across runs and the rules under them.</summary>
 public class DayTests
 {
   // HUD buttons at x 100: delivery y 270, request 340, clock-out 410; popup OK/accept (712,544), deny (312,544)

@@ -4,7 +4,7 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-/// <summary>Jobs 2 and 3: the new game's start, loca and fonts, the savegame.</summary>
+/// <summary>The new game's start, loca and fonts, the savegame.</summary>
 public class StartTests
 {
   [Fact]
