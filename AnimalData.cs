@@ -115,10 +115,10 @@ public class AnimalData : MonoBehaviour
   }
 
 
-  public static bool IsRightMedication(int _affection, ItemType _item)
+  public static bool IsRightMedication(int _affliction, ItemType _item)
   {
     // Out-of-range indices, negative ones included, never match.
-    if (_affection < instance.afflictions.Length && _affection >= 0) { return instance.afflictions[_affection].medicationItem == _item; }
+    if (_affliction < instance.afflictions.Length && _affliction >= 0) { return instance.afflictions[_affliction].medicationItem == _item; }
     return false;
   }
 

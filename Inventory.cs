@@ -80,9 +80,9 @@ public class Inventory : ISavedata
 		dragActive = false;
 		
 		// mark first elements as available:
-		foreach(ItemData ID in items)
+		foreach(ItemData item in items)
 		{
-			ID.available = ID.free;
+			item.available = item.free;
 		}
 		
 		// init GUI

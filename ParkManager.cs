@@ -47,7 +47,7 @@ public class ParkManager : ISavedata
   public static AnimalType                          lastSelectedAnimalType { get; protected set; }    ///< last clicked animal type
 
   //--IAP------------------------------------------------
-  static Store.IngameStorePurchaseDelegate f;
+  static Store.IngameStorePurchaseDelegate purchaseDelegate;
   
   //============================================================================
   //============================================================================
