@@ -483,8 +483,6 @@ public class Animal : MonoBehaviour
 
   public void OnRotate(AnimationEvent _event)
   {
-    Quaternion em = new Quaternion();
-    em.eulerAngles = new Vector3(0, targetRot + _event.floatParameter, 0);
     delayedRotation = _event.floatParameter;
     Debug.Log("OnRotate " + Time.time);
   }

@@ -111,9 +111,9 @@ public class AnimalBox : MonoBehaviour
       // variation is a zero-based index into the prefab array.
       if (_data.variation >= prefabs.Length) { Debug.LogError("AddAnimal: variation " + _data.variation.ToString() + " not found in " + _data.animalType.ToString() + "s"); return false; }
 
-      newAnimal = (GameObject)Instantiate(prefabs[_data.variation]);
+      newAnimal = Instantiate(prefabs[_data.variation]);
     }
-    else { newAnimal = (GameObject)Instantiate(_data.prefab); } //use predefined gameobject
+    else { newAnimal = Instantiate(_data.prefab); } //use predefined gameobject
 
     if (newAnimal == null) { Debug.LogError("AddAnimal: create instance failed"); return false; }
 

@@ -430,7 +430,7 @@ public class BoxInteraction : MonoBehaviour {
                             // about strokeDelay seconds of moving over the animal (0.2 s by
                             // default). Later moves reset strokeEndCounter to keep the stroke
                             // going.
-                            strokeCounter += Time.deltaTime;;
+                            strokeCounter += Time.deltaTime;
 
                             if (strokeCounter >= strokeDelay)
                             {

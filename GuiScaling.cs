@@ -67,13 +67,13 @@ public class GuiScaling : MonoBehaviour
 ///Define real screen width & height
 		if (Screen.width > Screen.height)
 		{
-			realWidth = (float)Screen.width;
-			realHeight = (float)Screen.height;
+			realWidth = Screen.width;
+			realHeight = Screen.height;
 		}
 		else
 		{ //if we have currently the portrait orientation, swap width and height
-			realWidth = (float)Screen.height;
-			realHeight = (float)Screen.width;
+			realWidth = Screen.height;
+			realHeight = Screen.width;
 		}
 ///Define comparison factor, depending of device screen width & height
 		factor =  realHeight / 768f <= realWidth / 1024f ? realHeight / 768f : realWidth / 1024f ;

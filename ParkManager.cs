@@ -1234,7 +1234,7 @@ public class ParkManager : ISavedata
   //============================================================================
   void CreateTransporter (GameObject _prefab, bool _instant)
   {
-    GameObject animal = (GameObject) Instantiate (_prefab);
+    GameObject animal = Instantiate (_prefab);
     // The animal object stays hidden until the transporter opens. _instant marks it ready now and
     // plays the sound instead of waiting for OnTransporterArrived.
     newAnimal.instance = animal.GetComponent<Animal> ();
@@ -1246,7 +1246,7 @@ public class ParkManager : ISavedata
       instance.GetComponent<AudioSource>().PlayOneShot (instance.soundTransporter);
     }
 
-    GameObject transp = (GameObject) Instantiate (prefabTransporter);
+    GameObject transp = Instantiate (prefabTransporter);
     if (transp != null)
     {
       transporter = transp.GetComponent<AnimalDelivery> ();
