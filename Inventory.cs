@@ -415,9 +415,9 @@ public class Inventory : ISavedata
 					{
 						GUI.DrawTexture(rectTabs[i], styleTabs[i].normal.background);
 					}
-					else if(Tutorial.isActive && ((i == 1 && !Tutorial.IsAllowedAction(ActionType.inventoryTabStd)) ||
-					(i == 2 && !Tutorial.IsAllowedAction(ActionType.inventoryTabMed)) ||
-					(i == 0 && !Tutorial.IsAllowedAction(ActionType.inventoryTabDeco))))
+					else if(Tutorial.isActive && ((i == (int)ItemTab.std && !Tutorial.IsAllowedAction(ActionType.inventoryTabStd)) ||
+					(i == (int)ItemTab.med && !Tutorial.IsAllowedAction(ActionType.inventoryTabMed)) ||
+					(i == (int)ItemTab.deco && !Tutorial.IsAllowedAction(ActionType.inventoryTabDeco))))
 					{
 						GUI.DrawTexture(rectTabs[i], styleTabs[i].normal.background);
 					}
